@@ -1,0 +1,234 @@
+using System;
+using System.Timers;
+using BFF;
+using UnityEngine;
+
+public class CarGameModel
+{
+    /// <summary>
+    ///     消息广播
+    /// </summary>
+    private Messenger messenger;
+
+    private CarModel carModel;
+
+    private ManagerModel managerModel;
+
+    public delegate void UpdateAccelerate(float f);
+
+    private UpdateAccelerate updateAccelerate;
+
+    public delegate void IsHavaManager(bool b);
+
+    private IsHavaManager isHavaManager;
+
+    /// <summary>
+    /// The view is told about the car before any manager state exists; StartCarMannager must be
+    /// called later to apply manager effects.
+    /// </summary>
+    public CarGameModel(Messenger messenger, UpdateAccelerate updateAccelerate, IsHavaManager isHavaManager)
+    {
+        this.updateAccelerate = updateAccelerate;
+        this.isHavaManager = isHavaManager;
+        this.messenger = messenger;
+        managerModel = new ManagerModel();
+        carModel = new CarModel();
+        messenger.Post("msg.car.view.update", carModel);
+    }
+
+    public void StartCarMannager()
+    {
+        ChangeManager();
+    }
+
+    /// <summary>
+    /// The load is read before the car is emptied, so the returned value is the amount that was
+    /// carried.
+    /// </summary>
+    internal BigDecimal UninstallCoins()
+    {
+        BigDecimal data = carModel.CarData.CarLoadCapacity;
+        carModel.UninstallCoins();
+        return data;
+    }
+
+    internal BigDecimal GetUpGradeNeedCoins()
+    {
+        return carModel.CarData.UpGradeNeedCoins*discount;
+    }
+
+    /// <summary>
+    /// Only a true argument upgrades; either way the current yield speed is returned.
+    /// </summary>
+    public BigDecimal UpGrade(bool obj)
+    {
+        if (obj)
+        {
+            carModel.Upgrade();
+            messenger.Post("msg.car.view.update", carModel);
+            /*增加下个阶段需要多时间加钻石*/
+            TopTitileGameModel.Instance.AddCash(carModel.UpdateSpeedCash(obj, carModel.CarData.Grade));
+            /*小车的升级大厅金币显示*/
+            messenger.Post("msg.car.upgradle.need.coins", carModel.CarData.UpGradeNeedCoins * discount);
+        }
+
+        return carModel.CarData.YieldSpeed;
+    }
+
+    internal float UpdateShowProgressView(BigDecimal bigDecimal)
+    {
+        // Progress is load divided by capacity, times 2; for example 50 coins with capacity 100
+        // gives 1.0, so a half-full car already reports 1.
+        float progress = (float) (bigDecimal/carModel.CarData.CarCapacity*2);
+        messenger.Post("msg.car.progress.load.time", progress);
+        return progress;
+    }
+
+    internal void CarLoadCoins(BigDecimal bigDecimal)
+    {
+        carModel.LoadCoins(bigDecimal);
+    }
+
+    internal BigDecimal GetCarYieldSpeed()
+    {
+        return carModel.CarData.YieldSpeed;
+    }
+
+    internal BigDecimal GetCarCapacity()
+    {
+        return carModel.CarData.CarCapacity;
+    }
+
+    /// <summary>
+    /// 保持游戏后数据
+    /// </summary>
+    internal void SaveModelData()
+    {
+        carModel.Save(null,null);
+    }
+
+    /// <summary>
+    /// 换人
+    /// </summary>
+    public void ChangeManager()
+    {
+        // Floor -2 identifies the cart in the shared manager and message system, apart from
+        // corridor floors that start at 1.
+        messenger.Post("msg.manager.change.ui", new IntAndManagerData(-2, managerModel.CurManager(-2)));
+        UpdateManagerData();
+    }
+
+    /// <summary>
+    /// 开始技能倒计时.
+    /// </summary>
+    public void StartSkill()
+    {
+        managerModel.ChangeSkillTime(-2);
+        UpdateManagerData();
+    }
+
+    /// <summary>
+    /// 更新管理者数据.
+    /// </summary>
+    private void UpdateManagerData()
+    {
+        // Status codes: 0 no manager; 1 or 2 skill ready; 3 or 4 skill active; 5 or 6 cooling
+        // down. The even codes are for skillType 1 (speed), the odd ones for the cost cut.
+        ManagerData data = managerModel.CurManager(-2);
+        IntAndInt msg;
+        if (data == null)
+        {
+            msg = new IntAndInt(-2, 0);
+            ChangeHaveManager(false);
+            Accelerate(1f);
+            Discount(0f);
+        }
+        else
+        {
+            ChangeHaveManager(true);
+            // While the skill is active, exactly one effect applies: speed for skillType 1, a
+            // discount otherwise, and the other is reset.
+            if (DateTime.Now < data.accelerateEndTime)
+            {
+                if (data.skillType == 1)
+                {
+                    msg = new IntAndInt(-2, 4);
+                    Discount(0f);
+                    Accelerate(data.multiplySpeed);
+                }
+                else
+                {
+                    msg = new IntAndInt(-2, 3);
+                    Discount(data.reduceCostPercent);
+                    Accelerate(1);
+                }
+                // Remaining time is rounded up, so 2.1 seconds left shows as 3 and the timer does
+                // not fire before the end time.
+                int remain = (int) Math.Ceiling((data.accelerateEndTime - DateTime.Now).TotalSeconds);
+                // When the timer ends it calls this method again, which moves the state on from
+                // active to cooling to ready.
+                managerModel.AddTimer(-2, new CountDownTimer(-2, remain, UpdateCountDown, UpdateManagerData));
+            }
+            else
+            {
+                Discount(0f);
+                Accelerate(1f);
+                if (DateTime.Now < data.coolingEndTime)
+                {
+                    if (data.skillType == 1)
+                    {
+                        msg = new IntAndInt(-2, 6);
+                    }
+                    else
+                    {
+                        msg = new IntAndInt(-2, 5);
+                    }
+                    int remain = (int) Math.Ceiling((data.coolingEndTime - DateTime.Now).TotalSeconds);
+                    managerModel.AddTimer(-2, new CountDownTimer(-2, remain, UpdateCountDown, UpdateManagerData));
+                }
+                else
+                {
+                    if (data.skillType == 1)
+                    {
+                        msg = new IntAndInt(-2, 2);
+                    }
+                    else
+                    {
+                        msg = new IntAndInt(-2, 1);
+                    }
+                }
+            }
+        }
+        messenger.Post("msg.manager.status.change", msg);
+    }
+
+    public void UpdateCountDown(int floor, int remainTime)
+    {
+        messenger.Post("msg.manager.skill.count.down", new IntAndInt(floor, remainTime));
+    }
+
+    private void Accelerate(float speed)
+    {
+        updateAccelerate.Invoke(speed);
+    }
+
+    /// <summary>
+    /// The multiplier applied to the upgrade price; 1 means full price.
+    /// </summary>
+    private float discount = 1.0f;
+
+    private void Discount(float d)
+    {
+        // d is the fraction taken off; for example 0.2 gives 0.8 times the cost. The new cost is
+        // posted at once so the upgrade button matches.
+        discount = 1.0f - d;
+        messenger.Post("msg.car.upgradle.need.coins", carModel.CarData.UpGradeNeedCoins * discount);
+    }
+
+    private void ChangeHaveManager(bool haveManager)
+    {
+        isHavaManager.Invoke(haveManager);
+    }
+
+   
+}

@@ -1,0 +1,8 @@
+using System.Collections;
+
+public interface ISystemService
+{
+	void Setup ();
+
+	IEnumerator SetupAsync();
+}

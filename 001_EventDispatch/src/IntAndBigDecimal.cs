@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Int and BigDecimal pair for passing through the Messenger.
+/// </summary>
+public class IntAndBigDecimal
+{
+    /// <summary>
+    /// TYPE
+    /// </summary>
+    int data1;
+
+    BigDecimal data2;
+
+    public IntAndBigDecimal()
+    {
+    }
+
+    public IntAndBigDecimal(int data1, BigDecimal data2)
+    {
+        this.data1 = data1;
+        this.data2 = data2;
+    }
+
+    public int Data1 { get => data1; set => data1 = value; }
+    public BigDecimal Data2 { get => data2; set => data2 = value; }
+}

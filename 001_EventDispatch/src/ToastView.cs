@@ -1,0 +1,11 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Holds the label ShowToast writes to.
+/// </summary>
+public class ToastView : MonoBehaviour
+{
+    public TextMeshProUGUI toastText;
+}

@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Wraps the saved top bar totals, loading defaults when nothing is saved and saving every 5 s.
+/// </summary>
+public class TopTitleModel
+{
+    private TopTitleData data;
+
+    public TopTitleModel() {
+        data = XmlOperationUtil.GetInstance().LoadXML(typeof(TopTitleData)) as TopTitleData;
+        if (data == null) {
+            data = new TopTitleData();
+        }
+        // Save runs on a timer thread while the setters may change data at any time.
+        ThreadSaveData.loop(save, 5000);
+    }
+    public BigDecimal IdleCoins {
+        get { return data.IdleCoins; }
+        set {
+            data.IdleCoins = value;
+        }
+    }
+
+    public BigDecimal Coin {
+        get { return data.Coins; }
+        set {
+            data.Coins = value;
+        }
+    }
+
+    public long SuperCash {
+        get { return data.SuperCash; }
+        set {
+            data.SuperCash = value;
+        }
+    }
+
+    public void AddSumCoins(BigDecimal bigDecimal) {
+        data.Coins = data.Coins + bigDecimal;
+    }
+    public void AddCash(long cash) {
+        // The += is not atomic, and the save timer may run at the same time.
+        data.SuperCash += cash;
+    }
+    public void save(System.Object obj, System.Timers.ElapsedEventArgs a) {
+        XmlOperationUtil.GetInstance().WriteXML(data, typeof(TopTitleData));
+    }
+}
