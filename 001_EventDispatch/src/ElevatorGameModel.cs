@@ -141,7 +141,7 @@ public class ElevatorGameModel
 
     internal void SaveModelData()
     {
-        elevatorModel.Save();
+        elevatorModel.Save(null, null);
     }
 
     /// <summary>

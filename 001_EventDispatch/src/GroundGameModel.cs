@@ -69,6 +69,6 @@ public class GroundGameModel
 
     internal void SaveModelData()
     {
-        groundModel.Save();
+        groundModel.Save(null, null);
     }
 }

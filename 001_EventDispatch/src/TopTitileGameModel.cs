@@ -167,6 +167,6 @@ public class TopTitileGameModel
 
     internal void SaveModelData()
     {
-        model.save();
+        model.save(null, null);
     }
 }

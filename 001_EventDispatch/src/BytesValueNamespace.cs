@@ -1,0 +1,4 @@
+// Named only in a `using` line (PromoteDialogViewModel); it holds no types.
+namespace bytes_value
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A manager's skill type; any other value is the discount skill.
+/// </summary>
+public enum ManagerSkillType
+{
+    ACCELERATE = 1
+}
