@@ -34,6 +34,65 @@ public class CarGameModel
         managerModel = new ManagerModel();
         carModel = new CarModel();
         messenger.Post("msg.car.view.update", carModel);
+        messenger.Subscribe("msg.start.countdown", StartCountdown);
+        InitPromoteTime();
+    }
+
+    //4个小时的秒数
+    private const int FOUR_TIME = 14400;
+
+    private float remainingTime;
+
+    private CountDownTimer countDownTimer;
+
+    /// <summary>
+    /// Resumes the double-income countdown saved at exit, less the time away.
+    /// </summary>
+    private void InitPromoteTime()
+    {
+        remainingTime = 0;
+        PlayerPrefs.SetInt("msg.game.promote.doubleincome.state", (int)promoteState.NoLooking);
+        if (PlayerPrefs.GetInt("msg.game.exit.time") != 0 && TimeUtils.ConvertLongToDateTime(PlayerPrefs.GetInt("msg.game.exit.time")) < PlayerPrefs.GetFloat("msg.game.promote.countdown"))
+        {
+            StartCountdown((int)(PlayerPrefs.GetFloat("msg.game.promote.countdown") - TimeUtils.ConvertLongToDateTime(PlayerPrefs.GetInt("msg.game.exit.time"))));
+        }
+        else
+        {
+            // A countdown that ran out while away is cleared (CarViewModel saved 0 in OnDestroy), or
+            // the next launch soon after would restore it.
+            PlayerPrefs.SetFloat("msg.game.promote.countdown", 0);
+        }
+    }
+
+    /// <summary>
+    /// A watched ad adds 4 hours; only one timer ticks.
+    /// </summary>
+    private void StartCountdown()
+    {
+        countDownTimer?.Cancel();
+        StartCountdown((int)remainingTime + FOUR_TIME);
+    }
+
+    private void StartCountdown(int time)
+    {
+        PlayerPrefs.SetInt("msg.game.promote.doubleincome.state", (int)promoteState.IsLooking);
+        countDownTimer = new CountDownTimer(1, time, OnTick, OnFinish);
+    }
+
+    private void OnTick(int a, int remainTime)
+    {
+        remainingTime = remainTime;
+        messenger.Post("msg.progress.send.speed", (float)remainTime);
+        PlayerPrefs.SetFloat("msg.game.promote.countdown", remainingTime);
+    }
+
+    private void OnFinish()
+    {
+        remainingTime = 0;
+        messenger.Post("msg.progress.send.speed", remainingTime);
+        PlayerPrefs.SetFloat("msg.game.promote.countdown", 0);
+        PlayerPrefs.SetFloat("msg.game.promote.maxtime", 0);
+        PlayerPrefs.SetInt("msg.game.promote.doubleincome.state", (int)promoteState.NoLooking);
     }
 
     public void StartCarMannager()
@@ -49,7 +108,8 @@ public class CarGameModel
     {
         BigDecimal data = carModel.CarData.CarLoadCapacity;
         carModel.UninstallCoins();
-        return data;
+        // While the double-income countdown runs, a delivery counts twice.
+        return PlayerPrefs.GetInt("msg.game.promote.doubleincome.state") == (int)promoteState.IsLooking ? data * 2 : data;
     }
 
     internal BigDecimal GetUpGradeNeedCoins()
@@ -65,9 +125,9 @@ public class CarGameModel
         if (obj)
         {
             carModel.Upgrade();
-            messenger.Post("msg.car.view.update", carModel);
             /*增加下个阶段需要多时间加钻石*/
             TopTitileGameModel.Instance.AddCash(carModel.UpdateSpeedCash(obj, carModel.CarData.Grade));
+            messenger.Post("msg.car.view.update", carModel);
             /*小车的升级大厅金币显示*/
             messenger.Post("msg.car.upgradle.need.coins", carModel.CarData.UpGradeNeedCoins * discount);
         }

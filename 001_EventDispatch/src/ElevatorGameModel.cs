@@ -71,9 +71,9 @@ public class ElevatorGameModel
         if (obj)
         {
             elevatorModel.upGrade(corridorCount);
-            messenger.Post<ElevatorModel>("msg.elevator.view.update",elevatorModel);
             // Cash reward is taken from the grade after the upgrade has been applied.
             TopTitileGameModel.Instance.AddCash(elevatorModel.UpdateSpeedCash(obj,elevatorModel.ElevatorData.Grade));
+            messenger.Post<ElevatorModel>("msg.elevator.view.update",elevatorModel);
             // Price is reposted with the discount still applied, so a running discount skill keeps
             // showing the reduced price.
             messenger.Post("msg.elevator.upgradle.need.coins", elevatorModel.ElevatorData.UpGradeNeedCoins * (BigDecimal)discount);

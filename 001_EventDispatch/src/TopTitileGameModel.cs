@@ -32,6 +32,8 @@ public class TopTitileGameModel
         UpdateSumCoins();
         UpdateCash();
         UpdateIdleIncome();
+        messenger.Subscribe("msg.coincenter.request.idleincome", () => messenger.Post("msg.coincenter.respone.idleincome", model.IdleCoins));
+        messenger.Subscribe<BigDecimal>("msg.coincenter.coin.add", AddSumCoins);
     }
 
     public void CaculateCorridorIndleIncome(BigDecimal obj)

@@ -63,6 +63,7 @@ namespace UnityEngine
             DG.Tweening.DOTween.tweens.Clear();
             UniRx.Async.UniTask.timers.Clear();
             PlayerPrefs.loadedFrom = null;
+            Application.runDir.Value = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
             BFF.SceneLoader.controllers = null;
             Blowfire.Utility.Runtime.Message.GlobalMessage.Instance = new Blowfire.Utility.Runtime.Message.GlobalMessage();
             SynchronizationContext.SetSynchronizationContext(context);
@@ -170,7 +171,8 @@ namespace UnityEngine
                     DestroyNow(o);
                 }
             }
-            var pending = loads.ToList();
+            // A quitting player loads no further scene: what is there now gets OnApplicationQuit.
+            var pending = loads.Where(_ => !quitting).ToList();
             loads.Clear();
             foreach (var load in pending)
             {

@@ -32,12 +32,15 @@ namespace UnityEngine
     {
         public static int targetFrameRate { get; set; }
 
+        /// <summary>GAME_DATA_DIR as Engine.Reset found it; the game's save timers keep it, so a run's timers save to its own folder.</summary>
+        internal static readonly System.Threading.AsyncLocal<string> runDir = new System.Threading.AsyncLocal<string>();
+
         /// <summary>GAME_DATA_DIR, else "save" under the working directory; created when missing.</summary>
         public static string persistentDataPath
         {
             get
             {
-                var dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+                var dir = runDir.Value ?? Environment.GetEnvironmentVariable("GAME_DATA_DIR");
                 dir = Path.GetFullPath(string.IsNullOrEmpty(dir) ? "save" : dir);
                 Directory.CreateDirectory(dir);
                 return dir;

@@ -37,7 +37,12 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1;
+
+        [SerializeField]
+        float m_FillAmount = 1;
+
+        /// <summary>Kept between 0 and 1, as Unity clamps it.</summary>
+        public float fillAmount { get => m_FillAmount; set => m_FillAmount = System.Math.Clamp(value, 0, 1); }
     }
 
     public class Selectable : MonoBehaviour
