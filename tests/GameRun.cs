@@ -17,7 +17,7 @@ public sealed class GameRun : IDisposable
     bool running = true;
 
     /// <summary>prefs: PlayerPrefs set before the start, e.g. the guide marked complete.</summary>
-    public GameRun(string scene = "InitScene", string dir = null, params (string key, int value)[] prefs)
+    public GameRun(string scene = "InitScene", string dir = null, params (string key, string value)[] prefs)
     {
         Dir = dir ?? Directory.CreateTempSubdirectory("game").FullName;
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Dir);
@@ -25,7 +25,7 @@ public sealed class GameRun : IDisposable
         Engine.Reset();
         foreach (var (key, value) in prefs)
         {
-            PlayerPrefs.SetInt(key, value);
+            PlayerPrefs.SetString(key, value);
         }
         Console.SetOut(log);
         Scenes.Register();
@@ -34,15 +34,16 @@ public sealed class GameRun : IDisposable
     }
 
     /// <summary>A new game past the privacy dialog, on the game scene.</summary>
-    public static GameRun InGame(string dir = null, params (string key, int value)[] prefs)
+    public static GameRun InGame(string dir = null, params (string key, string value)[] prefs)
     {
-        var run = new GameRun("InitScene", dir, prefs.Append(("msg.game.first.agree.privacy", 1)).ToArray());
+        var run = new GameRun("InitScene", dir, prefs.Append(("msg.game.first.agree.privacy", "True")).ToArray());
         run.Until(() => GameObject.Find("SceneView") != null && GameObject.Find("DialogFactory") != null);
         run.Wait(0.1f);
         return run;
     }
 
-    public static readonly (string, int) GuideDone = ("msg.game.novice.complete", 1);
+    /// <summary>The game reads its flags with bool.Parse, so they are stored as "True".</summary>
+    public static readonly (string, string) GuideDone = ("msg.game.novice.complete", "True");
 
     public string Log => log.ToString();
 
