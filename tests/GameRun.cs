@@ -77,6 +77,16 @@ public sealed class GameRun : IDisposable
         return clicked;
     }
 
+    /// <summary>Hires the first manager offered in a slot's dialog, as the player does, and closes it.</summary>
+    public void Hire(string slot)
+    {
+        const string dialog = "UICanvas/ManagerDialog(Clone)";
+        Assert.True(Click(slot));
+        Assert.True(Click(dialog + "/AssignBtn"));
+        Assert.True(Click(dialog + "/CloseBtn"));
+        Until(() => Find(dialog) == null);
+    }
+
     public string Show(string path = null) => Engine.Describe(path == null ? null : Engine.FindPath(path));
 
     public string Text(string path) => Engine.FindPath(path).GetComponent<TMPro.TMP_Text>().text;

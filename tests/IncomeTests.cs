@@ -17,13 +17,6 @@ public class IncomeTests
     /// <summary>A number as shown (rounded to 2 places).</summary>
     static double Num(GameRun run, string path) => double.Parse(run.Text(path).Replace("/秒", ""));
 
-    static void Hire(GameRun run, string managerPath)
-    {
-        Assert.True(run.Click(managerPath));
-        Assert.True(run.Click(Manager + "/AssignBtn"));
-        Assert.True(run.Click(Manager + "/CloseBtn"));
-        run.Until(() => run.Find(Manager) == null);
-    }
 
     /// <summary>
     /// Sets the exit time the given seconds back. The runs before it stay under 2 s of frames, so
@@ -42,9 +35,9 @@ public class IncomeTests
             // The very first launch only sets the flag.
             Assert.Null(run.Find(Idle));
             Assert.True(run.Click("CorridorBottom/UseCoinBtn"));
-            Hire(run, "ElevatorManager");
-            Hire(run, "CarManager");
-            Hire(run, "SceneView/Mine/Corridor(Clone)/Manager(Clone)");
+            run.Hire("ElevatorManager");
+            run.Hire("CarManager");
+            run.Hire("SceneView/Mine/Corridor(Clone)/Manager(Clone)");
             rate = Num(run, "TopTile/IdleIncome");
             Assert.True(rate > 0);
         }

@@ -28,12 +28,6 @@ public class ManagerGuideTests
         run.Until(() => run.Find(Dialog) == null);
     }
 
-    static void Hire(GameRun run, string slot)
-    {
-        Assert.True(run.Click(slot));
-        Assert.True(run.Click(Dialog + "/AssignBtn"));
-        Close(run);
-    }
 
     [Fact]
     public void J10_SlotOpensItsPoolsDialog_HireSwapDismiss_AndHiredSlotsRunByThemselves()
@@ -93,8 +87,8 @@ public class ManagerGuideTests
     {
         using var run = GameRun.InGame(prefs: GameRun.GuideDone);
         Assert.True(run.Click("CorridorBottom/UseCoinBtn"));
-        Hire(run, Slot1);
-        Hire(run, "ElevatorManager");
+        run.Hire(Slot1);
+        run.Hire("ElevatorManager");
         // The kind is drawn at random: the floor's gets ×5 speed, the elevator's −50 % cost, both short.
         var miner = MineManagerPool.getInstance().FindCurManager(1);
         (miner.skillType, miner.multiplySpeed, miner.skillDurtion, miner.coolDurtion) = (ManagerData.SKILL_ACCELERATE, 5, 2, 2);

@@ -10,13 +10,6 @@ public class SystemTests
     const string Corridor = "SceneView/Mine/Corridor(Clone)";
     const string Content = Corridor + "/CorridorsContent(Clone)";
 
-    static void Hire(GameRun run, string slot)
-    {
-        Assert.True(run.Click(slot));
-        Assert.True(run.Click("UICanvas/ManagerDialog(Clone)/AssignBtn"));
-        Assert.True(run.Click("UICanvas/ManagerDialog(Clone)/CloseBtn"));
-        run.Wait(1);
-    }
 
     /// <summary>What the player sees of the mine's state: coins, cash, floor, level and the three managers.</summary>
     static string Seen(GameRun run) => string.Join("|", run.Text("TopTile/Coin"), run.Text("TopTile/Cash"), run.Text(Content + "/Floor"),
@@ -29,9 +22,9 @@ public class SystemTests
         using (var run = GameRun.InGame(prefs: GameRun.GuideDone))
         {
             Assert.True(run.Click("CorridorBottom/UseCoinBtn"));
-            Hire(run, Corridor + "/Manager(Clone)");
-            Hire(run, "ElevatorManager");
-            Hire(run, "CarManager");
+            run.Hire(Corridor + "/Manager(Clone)");
+            run.Hire("ElevatorManager");
+            run.Hire("CarManager");
             run.Wait(40);
             for (int i = 0; i < 15 && run.Text("TopTile/Cash") == "0"; i++)
             {
