@@ -76,7 +76,7 @@ public static class Program
             case "show":
                 var root = rest.Length == 0 ? null : Engine.FindPath(rest);
                 if (rest.Length > 0 && root == null) Console.WriteLine("no object " + rest);
-                else Console.WriteLine(Engine.Describe(root).TrimEnd());
+                else Console.WriteLine(Engine.Describe(root, root != null).TrimEnd());
                 break;
             default:
                 Console.WriteLine("unknown command: " + w[0]);

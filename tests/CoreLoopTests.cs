@@ -86,7 +86,7 @@ public class CoreLoopTests
     }
 
     [Fact]
-    public void J3_Preload_CopiesTheMustFilesWithProgress_ThenGameSceneHalfASecondLater()
+    public void J3_Preload_ShowsTheSizeAndProgressOfTheMustFiles_ThenGameSceneHalfASecondLater()
     {
         var dir = Directory.CreateTempSubdirectory("game").FullName;
         Directory.CreateDirectory(Path.Combine(dir, "content/must/sub"));
@@ -94,9 +94,12 @@ public class CoreLoopTests
         File.WriteAllBytes(Path.Combine(dir, "content/must/sub/b.bin"), new byte[1 << 19]);
         using (var run = new GameRun(dir: dir, prefs: ("msg.game.first.agree.privacy", "True")))
         {
-            run.Until(() => run.Log.Contains("Download progress 100%"));
+            run.Until(() => Description(run) != "");
+            Assert.Equal("Downloading 1.5 M", Description(run));
+            Assert.Contains("Progress slider=0/1", run.Show("LoadingView"));
+            run.Until(() => !run.Show("LoadingView").Contains("slider=0/"));
             var clock = Stopwatch.StartNew();
-            Assert.Contains("Downloading 1.5 M\nDownload progress 50%\n", run.Log.Replace("\r", ""));
+            Assert.Contains("Progress slider=0.5/1", run.Show("LoadingView"));
             Assert.Null(GameObject.Find("SceneView"));
             run.Until(() => GameObject.Find("SceneView") != null);
             Assert.InRange(clock.Elapsed.TotalSeconds, 0.45, 3);
@@ -105,16 +108,17 @@ public class CoreLoopTests
         }
         // What is in the cache is not fetched again.
         using var again = new GameRun(dir: dir);
-        again.Until(() => GameObject.Find("SceneView") != null);
-        Assert.Contains("Downloading 0 M", again.Log);
+        again.Until(() => Description(again) != "");
+        Assert.Equal("Downloading 0 M", Description(again));
     }
+
+    static string Description(GameRun run) => run.Find("LoadingView/Description")?.GetComponent<TMPro.TMP_Text>().text ?? "";
 
     [Fact]
     public void J4_GameScene_NewGameHasTenCoinsAndTheGuide_ASaveIsBuiltBack()
     {
         using (var run = GameRun.InGame())
         {
-            Assert.Contains("Downloading 0 M", run.Log);
             Assert.Equal("10", run.Text("TopTile/Coin"));
             Assert.NotNull(GameObject.Find("UICanvas/NoviceGuidance/Mask(Clone)"));
             Assert.Equal(0, Count(run.Show("SceneView/Mine"), "Corridor(Clone)"));

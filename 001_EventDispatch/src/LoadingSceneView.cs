@@ -7,6 +7,12 @@ public class LoadingSceneView : MonoBehaviour
     [SerializeField]
     private string _preload = "must"; //预加载
 
+    [SerializeField]
+    private TMPro.TextMeshProUGUI _description;
+
+    [SerializeField]
+    private UnityEngine.UI.Slider _progress;
+
     private long _preloadSize;
 
     private Melnetro.AssetManager.AsyncOperations.AsyncOperationHandle _preloadOperationHandle;
@@ -51,10 +57,12 @@ public class LoadingSceneView : MonoBehaviour
 
     public void SetDescription(string desc)
     {
+        _description.text = desc;
     }
 
     public void SetProgress(float val)
     {
+        _progress.value = val;
     }
 
     #region 预加载

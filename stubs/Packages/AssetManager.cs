@@ -100,7 +100,6 @@ namespace Melnetro.AssetManager
         {
             var op = new Operation();
             var files = Missing(label ?? "");
-            Debug.Log(string.Format("Downloading {0} M", files.Sum(f => new FileInfo(f).Length) / (1024f * 1024f)));
             int copied = 0;
             void Next()
             {
@@ -113,7 +112,6 @@ namespace Melnetro.AssetManager
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
                 File.Copy(files[copied], target, true);
                 op.percent = ++copied / (float)files.Count;
-                Debug.Log(string.Format("Download progress {0:0}%", op.percent * 100));
                 Engine.Later(Next);
             }
             Engine.Later(Next);

@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -596,25 +597,30 @@ namespace UnityEngine
             return found?.go;
         }
 
-        /// <summary>What a player sees of an object and its active children (every root when null).</summary>
-        public static string Describe(GameObject root)
+        /// <summary>What a player sees of an object and its active children (every root when null), the first with its world position when asked.</summary>
+        public static string Describe(GameObject root, bool position = false)
         {
             var sb = new StringBuilder();
             var roots = root != null ? new[] { root } : objects.Where(o => o.transform.parent is null && o != prefabRoot).ToArray();
             foreach (var r in roots)
             {
-                Describe(r, 0, sb);
+                Describe(r, 0, sb, position);
             }
             return sb.ToString();
         }
 
-        static void Describe(GameObject go, int depth, StringBuilder sb)
+        static void Describe(GameObject go, int depth, StringBuilder sb, bool position = false)
         {
             if (!go.active)
             {
                 return;
             }
             sb.Append(' ', depth * 2).Append(go.name);
+            if (position)
+            {
+                var p = go.transform.position;
+                sb.Append(string.Format(CultureInfo.InvariantCulture, " pos=({0:0.00}, {1:0.00})", p.x, p.y));
+            }
             foreach (var c in go.components)
             {
                 switch (c)
