@@ -52,9 +52,11 @@ public class CarGameModel
     {
         remainingTime = 0;
         PlayerPrefs.SetInt("msg.game.promote.doubleincome.state", (int)promoteState.NoLooking);
-        if (PlayerPrefs.GetInt("msg.game.exit.time") != 0 && TimeUtils.ConvertLongToDateTime(PlayerPrefs.GetInt("msg.game.exit.time")) < PlayerPrefs.GetFloat("msg.game.promote.countdown"))
+        int exitTime = PlayerPrefs.GetInt("msg.game.exit.time");
+        double left = exitTime == 0 ? 0 : PlayerPrefs.GetFloat("msg.game.promote.countdown") - TimeUtils.ConvertLongToDateTime(exitTime);
+        if (left > 0)
         {
-            StartCountdown((int)(PlayerPrefs.GetFloat("msg.game.promote.countdown") - TimeUtils.ConvertLongToDateTime(PlayerPrefs.GetInt("msg.game.exit.time"))));
+            StartCountdown((int)left);
         }
         else
         {
