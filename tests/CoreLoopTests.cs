@@ -10,6 +10,7 @@ using Xunit;
 public class CoreLoopTests
 {
     const string Privacy = "LoadingCanvas/PrivacyDialog(Clone)";
+    const string Description = "LoadingView/Description";
     const string Floor1 = "SceneView/Mine/Corridor(Clone)/CorridorsContent(Clone)/";
 
     /// <summary>A new save folder holding what the seed makes the game save (its models, XmlOperationUtil).</summary>
@@ -94,8 +95,8 @@ public class CoreLoopTests
         File.WriteAllBytes(Path.Combine(dir, "content/must/sub/b.bin"), new byte[1 << 19]);
         using (var run = new GameRun(dir: dir, prefs: ("msg.game.first.agree.privacy", "True")))
         {
-            run.Until(() => Description(run) != "");
-            Assert.Equal("Downloading 1.5 M", Description(run));
+            run.Until(() => !string.IsNullOrEmpty(run.Text(Description)));
+            Assert.Equal("Downloading 1.5 M", run.Text(Description));
             Assert.Contains("Progress slider=0/1", run.Show("LoadingView"));
             run.Until(() => !run.Show("LoadingView").Contains("slider=0/"));
             var clock = Stopwatch.StartNew();
@@ -108,11 +109,9 @@ public class CoreLoopTests
         }
         // What is in the cache is not fetched again.
         using var again = new GameRun(dir: dir);
-        again.Until(() => Description(again) != "");
-        Assert.Equal("Downloading 0 M", Description(again));
+        again.Until(() => !string.IsNullOrEmpty(again.Text(Description)));
+        Assert.Equal("Downloading 0 M", again.Text(Description));
     }
-
-    static string Description(GameRun run) => run.Find("LoadingView/Description")?.GetComponent<TMPro.TMP_Text>().text ?? "";
 
     [Fact]
     public void J4_GameScene_NewGameHasTenCoinsAndTheGuide_ASaveIsBuiltBack()

@@ -89,7 +89,8 @@ public sealed class GameRun : IDisposable
 
     public string Show(string path = null) => Engine.Describe(path == null ? null : Engine.FindPath(path));
 
-    public string Text(string path) => Engine.FindPath(path).GetComponent<TMPro.TMP_Text>().text;
+    /// <summary>The text shown at the path; null while no such object exists.</summary>
+    public string Text(string path) => Engine.FindPath(path)?.GetComponent<TMPro.TMP_Text>().text;
 
     /// <summary>Quits as the player does; the game saves in OnDestroy.</summary>
     public void Quit()
