@@ -195,6 +195,14 @@ namespace DG.Tweening
         }
 
         public static bool IsPlaying(this Tween t) => DOTween.Valid(t) && !t.complete;
+
+        public static void Kill(this Tween t)
+        {
+            if (DOTween.Valid(t))
+            {
+                t.killed = true;
+            }
+        }
     }
 
     public static class ShortcutExtensions

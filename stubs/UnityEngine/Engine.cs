@@ -30,6 +30,7 @@ namespace UnityEngine
         static Dictionary<int, string> sceneNames = new Dictionary<int, string>();
         static List<Action> later = new List<Action>();
         static FrameContext context = new FrameContext();
+        internal static Thread frameThread;
         static int activeScene, building = -2, nextScene;
         static bool quitting, running = true;
         static GameObject prefabRoot;
@@ -67,6 +68,13 @@ namespace UnityEngine
             Application.runDir.Value = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
             BFF.SceneLoader.controllers = null;
             Blowfire.Utility.Runtime.Message.GlobalMessage.Instance = new Blowfire.Utility.Runtime.Message.GlobalMessage();
+            EnterFrameThread();
+        }
+
+        /// <summary>The calling thread steps the frames: its awaits resume in them, and only it may use PlayerPrefs.</summary>
+        static void EnterFrameThread()
+        {
+            frameThread = Thread.CurrentThread;
             SynchronizationContext.SetSynchronizationContext(context);
         }
 
@@ -104,7 +112,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            SynchronizationContext.SetSynchronizationContext(context);
+            EnterFrameThread();
             Guard(button.onClick.Invoke);
             return true;
         }
@@ -116,7 +124,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            SynchronizationContext.SetSynchronizationContext(context);
+            EnterFrameThread();
             Time.deltaTime = deltaTime;
             var starting = toStart.Where(c => c.awoken && !c.IsDead && Enabled(c)).ToList();
             foreach (var c in starting)

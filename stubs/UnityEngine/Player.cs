@@ -89,8 +89,18 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>As in Unity, PlayerPrefs throws when called off the main (frame) thread.</summary>
+        static void OnMainThread()
+        {
+            if (Engine.frameThread != null && Engine.frameThread != System.Threading.Thread.CurrentThread)
+            {
+                throw new InvalidOperationException("PlayerPrefs can only be called from the main thread.");
+            }
+        }
+
         static string Get(string key)
         {
+            OnMainThread();
             lock (gate)
             {
                 return Values.TryGetValue(key, out var v) ? v : null;
@@ -99,6 +109,7 @@ namespace UnityEngine
 
         static void Set(string key, string value)
         {
+            OnMainThread();
             lock (gate)
             {
                 Values[key] = value;
