@@ -212,6 +212,7 @@ public class CoreLoopTests
         using var run = GameRun.InGame(dir, GameRun.GuideDone);
         Assert.Equal("100", run.Text("GroundWarehourse/Text"));
         Assert.True(run.Click("Car/Cart"));
+        run.Click("Car/Cart"); // already loading: no second trip
         run.Wait(1);
         Assert.Equal(("0", "10"), (run.Text("GroundWarehourse/Text"), run.Text("TopTile/Coin")));
         Assert.True(run.Find("GroundWarehourse/Red").activeSelf);

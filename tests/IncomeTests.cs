@@ -35,9 +35,13 @@ public class IncomeTests
             // The very first launch only sets the flag.
             Assert.Null(run.Find(Idle));
             Assert.True(run.Click("CorridorBottom/UseCoinBtn"));
-            run.Hire("ElevatorManager");
             run.Hire("CarManager");
             run.Hire("SceneView/Mine/Corridor(Clone)/Manager(Clone)");
+            // With nobody on the elevator, neither the new floor nor its upgrade makes idle income.
+            TopTitileGameModel.Instance.AddSumCoins(1000);
+            Assert.True(run.Click("Elevator/Upgrade"));
+            Assert.Equal("0/秒", run.Text("TopTile/IdleIncome"));
+            run.Hire("ElevatorManager");
             rate = Num(run, "TopTile/IdleIncome");
             Assert.True(rate > 0);
         }

@@ -99,9 +99,9 @@ public class RuleTests
     [InlineData(60, "1分0秒")]
     [InlineData(3600, "1小时0分0秒")]
     [InlineData(3725, "1小时2分5秒")]
-    [InlineData(90061, "1小时1分1秒")] // whole days are dropped
-    [InlineData(86400, "0秒")]
-    public void TimeUtils_GetTime_ShowsHoursMinutesSecondsOfTheDay(int seconds, string text)
+    [InlineData(90061, "25小时1分1秒")]
+    [InlineData(86400, "24小时0分0秒")]
+    public void TimeUtils_GetTime_ShowsHoursMinutesSeconds(int seconds, string text)
     {
         Assert.Equal(text, TimeUtils.getTime(seconds));
     }
@@ -222,8 +222,26 @@ public class SavedRuleTests : System.IDisposable
     }
 
     [Fact]
-    public void PlayerPrefsUtil_GetBool_IsFalseWhenMissingOrNotABool()
+    public void EveryUpgrade_RaisesTheCorridorSpeedAndTheElevatorCapacity()
     {
+        var corridors = new CorridorModel();
+        corridors.AddCorridor();
+        var elevator = new ElevatorModel();
+        for (int grade = 2; grade <= 60; grade++)
+        {
+            var speed = corridors.YieldSpeed(1);
+            corridors.Upgrade(1);
+            Assert.True(corridors.YieldSpeed(1) > speed, "corridor grade " + grade);
+            Assert.True(elevator.getLiftCapacity(grade) > elevator.getLiftCapacity(grade - 1), "elevator grade " + grade);
+        }
+    }
+
+    [Fact]
+    public void PlayerPrefsUtil_GetBoolAndGetDouble_FallBackWhenMissingOrMalformed()
+    {
+        Assert.Equal(0, PlayerPrefsUtil.GetDouble("missing"));
+        PlayerPrefsUtil.SetDouble("double", 2.5);
+        Assert.Equal(2.5, PlayerPrefsUtil.GetDouble("double"));
         Assert.False(PlayerPrefsUtil.GetBool("missing"));
         PlayerPrefsUtil.SetString("bad", "yes");
         Assert.False(PlayerPrefsUtil.GetBool("bad"));

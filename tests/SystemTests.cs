@@ -40,6 +40,25 @@ public class SystemTests
     }
 
     [Fact]
+    public void WhilePlayingTheExitTimeIsSavedEverySecond()
+    {
+        using var run = GameRun.InGame(prefs: GameRun.GuideDone);
+        run.Wait(2);
+        run.Until(() => PlayerPrefs.GetInt("msg.game.exit.time") != 0, 3);
+    }
+
+    [Fact]
+    public void ACorruptOrEmptySaveIsReadAsNoSave()
+    {
+        var dir = Directory.CreateTempSubdirectory("game").FullName;
+        File.WriteAllText(Path.Combine(dir, "UnityProjectData" + typeof(TopTitleData)), "not a save");
+        File.WriteAllText(Path.Combine(dir, "UnityProjectData" + typeof(ManagerPersistence)), "");
+        using var run = GameRun.InGame(dir, GameRun.GuideDone);
+        Assert.Equal("10", run.Text("TopTile/Coin"));
+        Assert.DoesNotContain("Exception", run.Log);
+    }
+
+    [Fact]
     public void WithTheGuideUnfinishedQuitSavesOnlyTheExitTime()
     {
         using var run = GameRun.InGame();
@@ -76,6 +95,12 @@ public class SystemTests
         Drag(run, 400, 800);
         float released = CameraY(run);
         Assert.InRange(released, -4.5f, -4.01f);
+        run.Wait(1);
+        Assert.Equal(-4.8f, CameraY(run), 2);
+        // A quick tap, down and up in two frames, does not replay the drag's inertia.
+        Engine.SetMouse(new Vector3(360, 800, 0), true, true, false);
+        run.Step();
+        Engine.SetMouse(new Vector3(360, 800, 0), false, false, true);
         run.Wait(1);
         Assert.Equal(-4.8f, CameraY(run), 2);
 
@@ -188,31 +213,39 @@ public class SystemTests
 
     sealed class Listener
     {
+        public static readonly List<string> HeardByStatic = new List<string>();
         public readonly List<string> Heard = new List<string>();
         public void First(IEvent e) => Heard.Add("first " + e.Value);
         public void Second(IEvent e) => Heard.Add("second " + e.Value);
+        public static void Static(IEvent e) => HeardByStatic.Add("static " + e.Value);
     }
 
     [Fact]
-    public void TheGlobalDispatcherKeepsOneListenerPerTargetUntilRemoved()
+    public void TheGlobalDispatcherCallsEachListenerOnceUntilRemoved()
     {
         var dispatcher = EventDispatcher.GlobalDispatcher();
         Assert.Same(dispatcher, EventDispatcher.GlobalDispatcher());
         Listener a = new Listener(), b = new Listener();
         dispatcher.AddListener("test.event", a.First);
-        dispatcher.AddListener("test.event", a.Second);
+        dispatcher.AddListener("test.event", a.Second); // a second method of the same object
+        dispatcher.AddListener("test.event", a.First); // already there
         dispatcher.AddListener("test.event", b.Second);
+        dispatcher.AddListener("test.event", Listener.Static); // no target
         Assert.True(dispatcher.DispatchEvent(new EventDispatch.Event("test.event", "1")));
         Assert.False(dispatcher.DispatchEvent(new EventDispatch.Event("test.other", "x")));
         dispatcher.RemoveEventListener("test.event", a.Second);
+        dispatcher.RemoveEventListener("test.event", b.First); // never added: b.Second stays
         Assert.True(dispatcher.DispatchEvent(new EventDispatch.Event("test.event", "2")));
-        dispatcher.RemoveEventListener("test.event", b.First);
+        dispatcher.RemoveEventListener("test.event", a.First);
+        dispatcher.RemoveEventListener("test.event", b.Second);
+        dispatcher.RemoveEventListener("test.event", Listener.Static);
         Assert.False(dispatcher.DispatchEvent(new EventDispatch.Event("test.event", "3")));
         dispatcher.AddListener("test.event", a.First);
         dispatcher.RemoveEventListenerAll("test.event");
         Assert.False(dispatcher.DispatchEvent(new EventDispatch.Event("test.event", "4")));
-        Assert.Equal(new[] { "first 1" }, a.Heard);
+        Assert.Equal(new[] { "first 1", "first 2", "second 1" }, a.Heard.OrderBy(h => h));
         Assert.Equal(new[] { "second 1", "second 2" }, b.Heard);
+        Assert.Equal(new[] { "static 1", "static 2" }, Listener.HeardByStatic);
     }
 
     [Fact]

@@ -73,6 +73,7 @@ internal class CameraMovement : MonoBehaviour
         {
             //record mouseButtonDown position
             lastMouseWorldPosition = GetWorldPoint(Input.mousePosition);
+            worldDelta = Vector3.zero;
             _mouseLifted = false;
             _cameraWasMoved = false;
         }

@@ -123,9 +123,8 @@ public class CarModel
         {
             carData.AddCashNumber = nextCash;
             carData.CashPercent = 0;
-            if (isUpgrade) return addCash;
+            return isUpgrade ? addCash : 0;
         }
-        // At thisFloor == end, this overwrites the percent reset above, so it ends at 1.
         carData.CashPercent = (float)(thisFloor - start) * 1.0f / (float)(end - start);
         return 0;
     }

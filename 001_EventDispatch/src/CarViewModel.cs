@@ -145,7 +145,7 @@ public class CarViewModel : MonoBehaviour
         isHaveManager = obj;
         // If the car stopped waiting for a click, having a manager now sends the pending collect
         // request at once.
-        if (isWaitAccept)
+        if (isWaitAccept && isHaveManager)
         {
             RequestObtainCoins();
         }
@@ -165,7 +165,7 @@ public class CarViewModel : MonoBehaviour
         var cashText = carView.cashProgressBar.transform.Find("CashText/Cash");
         progressText = cashText.GetComponent<TextMeshProUGUI>();
         UpdateView();
-        messenger.Post("msg.coincenter.accept.car.idleincome", carModel.CarData.YieldSpeed);
+        messenger.Post("msg.coincenter.accept.car.idleincome", isHaveManager ? carModel.CarData.YieldSpeed : 0);
         //金币初始化隐藏
         carView.coin.SetActive(false);
     }
@@ -181,7 +181,7 @@ public class CarViewModel : MonoBehaviour
             //升级
             carModel.Upgrade();
             UpdateView();
-            messenger.Post("msg.coincenter.accept.car.idleincome", carModel.CarData.YieldSpeed);
+            messenger.Post("msg.coincenter.accept.car.idleincome", isHaveManager ? carModel.CarData.YieldSpeed : 0);
         }
     }
 
@@ -190,8 +190,7 @@ public class CarViewModel : MonoBehaviour
     /// </summary>
     public void RequestUpgrade()
     {
-        // This costs the current grade, while the displayed UpGradeNeedCoins is for Grade + 1.
-        BigDecimal upgradeNeedCoin = carModel.UpgradeCar(carModel.CarData.Grade);
+        BigDecimal upgradeNeedCoin = carModel.CarData.UpGradeNeedCoins;
         if (discount != 0)
         {
             messenger.Post("msg.coincenter.request.car.needcoins", upgradeNeedCoin * discount);
@@ -242,9 +241,7 @@ public class CarViewModel : MonoBehaviour
         // The load is cleared only after it has been posted, so the amount added is the full trip.
         carModel.UninstallCoins();
 
-        // position.x is world space while endPositionX is local, so the reset depends on the car's
-        // parent offset.
-        if (car.transform.position.x >= endPositionX)
+        if (car.transform.localPosition.x >= endPositionX)
         {
             //法1：重设位置
             //法2：顺时针拉回去   
@@ -333,7 +330,7 @@ public class CarViewModel : MonoBehaviour
     private void UpdateView()
     {
         carView.grade.text = "LV" + carModel.CarData.Grade.ToString();
-        carView.needCoin.text = carModel.CarData.UpGradeNeedCoins.ToString();
+        SkillDiscount(discount);
         carView.needCoin.GetComponent<ContentSizeFitter>().SetLayoutHorizontal();
         //速度
         carView.carSpeed.text = carModel.CarData.YieldSpeed.ToString() + "/秒";

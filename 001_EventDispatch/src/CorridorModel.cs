@@ -188,12 +188,13 @@ public class CorridorModel
             StarteDamage = 160f * BigDecimal.Pow(10,floor-2);
 		}
 
-        // Above grade 25 the growth drops to e^0.08 for every grade, not just those above 25, so
-        // the curve has a step at 26.
+        // Above grade 25 the speed goes on from grade 25's, growing by e^0.08 a grade.
         if (grade > 25)
         {
             C = 0.08f;
+            StarteDamage = StarteDamage * BigDecimal.Pow(P, 25);
 			P = Math.Pow(Math.E,C);
+            grade -= 25;
 		}
 			return BigDecimal.Pow(P, grade) * StarteDamage;
 	}

@@ -91,4 +91,11 @@ public class DialogController : MonoBehaviour
     {
         Destroy(gameObject);
     }
+
+    private void OnDestroy()
+    {
+        // Kept for Restart, so they are killed with the dialog.
+        startAnimator?.Kill();
+        endAnimator?.Kill();
+    }
 }

@@ -112,16 +112,12 @@ public class ElevatorModel
     {
         int grade = elevatorData.Grade;
         int needCash = elevatorData.AddCashNumber;
-        // At the band end the reward switches to the next band's amount and progress resets, but
-        // the next line overwrites the progress with 1.
+        // At the band end the reward switches to the next band's amount and progress resets.
         if (grade == end)
         {
             elevatorData.AddCashNumber = nextCash;
             elevatorData.CashPercent = 0;
-            if (isUpgrade)
-            {
-                return needCash;
-            }
+            return isUpgrade ? needCash : 0;
         }
         // Progress within the band, for example grade 25 in 10 to 40 gives 0.5.
         elevatorData.CashPercent = (grade - start) * 1f / (end - start);
@@ -130,18 +126,21 @@ public class ElevatorModel
     }
 
     /// <summary>
-    /// Base 450·e^(0.28·grade), which drops to e^(0.14·grade) from grade 20 up. From grade 10 the
-    /// base is also multiplied by powers of 2.5 by band.
+    /// Base 450·e^(0.28·grade) up to grade 19, then e^0.14 more for each grade above 19. From
+    /// grade 10 the base is also multiplied by powers of 2.5 by band.
     /// </summary>
     public BigDecimal getLiftCapacity(int grade)
     {
         BigDecimal initialValue = 450;
         double num = 0.28;
         double b = Math.Pow(Math.E, num);
+        int power = grade;
         if (grade >= 20)
         {
+            initialValue *= Math.Pow(b, 19);
             num = 0.14;
             b = Math.Pow(Math.E, num);//1.15f
+            power = grade - 19;
         }
         if (grade >= 10)
         {
@@ -167,7 +166,7 @@ public class ElevatorModel
               initialValue *=  Math.Pow(2.5, grade/200 + 4);
             }
         }
-        return Math.Pow(b, grade) * initialValue;
+        return Math.Pow(b, power) * initialValue;
     }
     public BigDecimal GetLiftEarningsSpeed(BigDecimal capacity, int floor)
     {

@@ -67,13 +67,13 @@ public class ElevatorViewModel : MonoBehaviour
     }
     private void AddMine(CorridorData msg) {
         corridorCount++;
-        if (corridorCount != 0 && !isHaveManager) {
+        if (corridorCount != 0 && !isHaveManager && isComplete) {
             elevatorButton.enabled = true;
         }
         // Yield speed depends on corridor count, so it is recomputed and rebroadcast whenever a
         // corridor is added.
         elevatorModel.ElevatorData.YieldSpeed = elevatorModel.GetLiftEarningsSpeed(elevatorModel.ElevatorData.ElevatorCapacity, corridorCount);
-        messenger.Post<BigDecimal>("msg.coincenter.accept.elevator.idleincome", elevatorModel.ElevatorData.YieldSpeed);
+        messenger.Post<BigDecimal>("msg.coincenter.accept.elevator.idleincome", isHaveManager ? elevatorModel.ElevatorData.YieldSpeed : 0);
         elevatorView.elevatorSpeed.text = elevatorModel.ElevatorData.YieldSpeed.ToString() + "/秒";
     }
     private void CollectCoins(BigDecimal obj) {
@@ -88,7 +88,7 @@ public class ElevatorViewModel : MonoBehaviour
         if (obj) {
             elevatorModel.upGrade(corridorCount);
             UpdateView();
-            messenger.Post<BigDecimal>("msg.coincenter.accept.elevator.idleincome", elevatorModel.ElevatorData.YieldSpeed);
+            messenger.Post<BigDecimal>("msg.coincenter.accept.elevator.idleincome", isHaveManager ? elevatorModel.ElevatorData.YieldSpeed : 0);
         }
     }
 
@@ -141,7 +141,7 @@ public class ElevatorViewModel : MonoBehaviour
     /// 请求升级
     /// </summary>
     private void RequestUpgrade() {
-        BigDecimal needCoins = elevatorModel.UpgradeLift(elevatorModel.ElevatorData.Grade);
+        BigDecimal needCoins = elevatorModel.ElevatorData.UpGradeNeedCoins;
         // The same discount rule as the displayed price, so the requested amount matches what the
         // player saw.
         if(discount != 0) {
@@ -158,7 +158,7 @@ public class ElevatorViewModel : MonoBehaviour
         Transform progress = elevatorView.cashProgressBar.transform.Find("CashText/Cash");
         progressText = progress.GetComponent<TextMeshProUGUI>();
         UpdateView();
-        messenger.Post<BigDecimal>("msg.coincenter.accept.elevator.idleincome", elevatorModel.ElevatorData.YieldSpeed);
+        messenger.Post<BigDecimal>("msg.coincenter.accept.elevator.idleincome", isHaveManager ? elevatorModel.ElevatorData.YieldSpeed : 0);
         if (isHaveManager) {
             InitMoveDown();
         } else {
@@ -282,7 +282,7 @@ public class ElevatorViewModel : MonoBehaviour
 
     private void UpdateView() {
         elevatorView.grade.text = "LV" + elevatorModel.ElevatorData.Grade;
-        elevatorView.needCoin.text = elevatorModel.ElevatorData.UpGradeNeedCoins.ToString();
+        SkillDiscount(discount);
         elevatorView.needCoin.GetComponent<ContentSizeFitter>().SetLayoutHorizontal();
         elevatorView.elevatorSpeed.text = elevatorModel.ElevatorData.YieldSpeed.ToString() + "/秒";
         elevatorView.elevatorSpeed.GetComponent<ContentSizeFitter>().SetLayoutHorizontal();

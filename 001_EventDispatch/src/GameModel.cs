@@ -63,6 +63,11 @@ public class GameModel
     /// </summary>
     bool isWaitAccept = false;
 
+    /// <summary>
+    /// Set from a collection until its load is delivered; no other collection starts meanwhile.
+    /// </summary>
+    bool isCarLoading = false;
+
     public GameModel(Messenger messenger)
     {
         this.messenger = messenger;
@@ -327,10 +332,13 @@ public class GameModel
     /// </summary>
     public void CollectCoins()
     {
+        if (isCarLoading)
+            return;
         BigDecimal loadCoins = 0;
         loadCoins = RequestCoinsCollectGround(carGameModel.GetCarCapacity());
         if (loadCoins != 0)
         {
+            isCarLoading = true;
             ShowProgress(loadCoins);
             isWaitAccept = false;
         }
@@ -349,6 +357,7 @@ public class GameModel
     {
         await UniTask.Delay(TimeSpan.FromSeconds(moveDistance / carAccelerate));
         BigDecimal loadCoins = carGameModel.UninstallCoins();
+        isCarLoading = false;
         topTitileGameModel.AddSumCoins(loadCoins);
         MoveFirst();
     }
@@ -390,11 +399,11 @@ public class GameModel
         {
             case TYPE_CAR:
                 BigDecimal carIndleIncome = carGameModel.UpGrade(topTitileGameModel.Upgrade(carGameModel.GetUpGradeNeedCoins()));
-                topTitileGameModel.CaculateCarIndleIncome(carIndleIncome);
+                topTitileGameModel.CaculateCarIndleIncome(isCarHaveManager ? carIndleIncome : 0);
                 break;
             case TYPE_ELEVATOR:
                 BigDecimal elevatorIndleIncome = elevatorGameModel.UpGrade(topTitileGameModel.Upgrade(elevatorGameModel.GetUpGradeNeedCoins()), corridorCount);
-                topTitileGameModel.CaculateElevatorIndleIncome(elevatorIndleIncome);
+                topTitileGameModel.CaculateElevatorIndleIncome(isElevatorHaveManager ? elevatorIndleIncome : 0);
                 break;
             default:
                 if (topTitileGameModel.Upgrade(corridorGameModel.UpgradeNeedCoins(obj)))
@@ -419,7 +428,7 @@ public class GameModel
                 corridorGameModel.CreateCorridor();
                 corridorCount++;
                 BigDecimal elevatorIndleIncome = elevatorGameModel.AddCorridor(corridorCount);
-                topTitileGameModel.CaculateElevatorIndleIncome(elevatorIndleIncome);
+                topTitileGameModel.CaculateElevatorIndleIncome(isElevatorHaveManager ? elevatorIndleIncome : 0);
                 messenger.Post("msg.step.mine");
             }
         }
@@ -430,7 +439,7 @@ public class GameModel
                 corridorGameModel.CreateCorridor();
                 corridorCount++;
                 BigDecimal elevatorIndleIncome = elevatorGameModel.AddCorridor(corridorCount);
-                topTitileGameModel.CaculateElevatorIndleIncome(elevatorIndleIncome);
+                topTitileGameModel.CaculateElevatorIndleIncome(isElevatorHaveManager ? elevatorIndleIncome : 0);
             }
         }
     }

@@ -51,7 +51,7 @@ public class GameSceneController : MonoBehaviour
         CreateTopTitleController(context);
         CreateManager(context);
         CreateCarManager(context);
-        // Runs on a timer thread every 5000 ms, so save must not touch Unity objects.
+        // save runs every 5000 ms on the main thread (ThreadSaveData posts it there).
         context.Get<Messenger>().Subscribe("msg.game.end", EndGame);
 
         BFFLog.Debug("GameSceneController Start Completed");
@@ -220,7 +220,7 @@ public class GameSceneController : MonoBehaviour
         XmlOperationUtil.GetInstance().WriteXML(managerP, typeof(ManagerPersistence));
     }
     /// <summary>
-    /// Timer callback; it runs off the main thread.
+    /// Timer callback; ThreadSaveData runs it on the main thread.
     /// </summary>
     private void save(object obj, System.Timers.ElapsedEventArgs a)
     {

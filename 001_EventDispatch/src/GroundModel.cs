@@ -15,7 +15,7 @@ public class GroundModel{
         if (groundData == null) {
             groundData = new GroundData();
         }
-        // Save runs on a timer, off Unity's main thread, every 5000 ms.
+        // Save runs every 5000 ms on Unity's main thread, paced by a timer.
         ThreadSaveData.loop(Save, 5000);
     }
 

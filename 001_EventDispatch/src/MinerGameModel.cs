@@ -122,8 +122,8 @@ public class MinerGameModel
 		status.millisecondsDelay = (int)(status.restTime / status.curVelocity);
 		await UniTask.Delay (status.millisecondsDelay, cancellationToken: status.cts.Token);
 		if (!status.cts.IsCancellationRequested) {
+			addCoins.Invoke (floor);
 			if (corridorModel.HaveManager (floor)) {
-				addCoins.Invoke (floor);
 				MinerMove (floor, id);
 			} else {
 				status.isRunning = false;

@@ -49,7 +49,14 @@ public class PlayerPrefsUtil {
 
     public static double GetDouble(string key)
     {
-        return Double.Parse(PlayerPrefs.GetString(key));
+        try
+        {
+            return Double.Parse(PlayerPrefs.GetString(key));
+        }
+        catch (FormatException)
+        {
+            return 0;
+        }
     }
 
     public static bool GetBool(string key)

@@ -14,10 +14,13 @@ public class ThreadSaveData {
 	    {
         if (PlayerPrefsUtil.GetBool(GamePlayerPrefsKey.NOVICE_COMPLETE))
         {
+            // The timer only paces the saves: each one is posted to the thread that started the loop
+            // (Unity's main thread), so it never runs while the game is changing its data.
+            SynchronizationContext mainThread = SynchronizationContext.Current;
             timer = new System.Timers.Timer(duration);
             timer.AutoReset = true;//设置为循环执行
 		    timer.Enabled = true;
-			timer.Elapsed += new System.Timers.ElapsedEventHandler(onFinish);
+			timer.Elapsed += (obj, a) => mainThread.Post(state => onFinish(obj, a), null);
 			timer.Start();
 		}
 	}

@@ -15,7 +15,7 @@ public class TimeUtils
             return "0秒";
         }
 
-        int timeTemp = time % DAY;
+        int timeTemp = time;
         int hour = timeTemp / HOUR;
 
         timeTemp = time % HOUR;

@@ -93,4 +93,11 @@ public class ToastController : MonoBehaviour
     {
         Destroy(gameObject);
     }
+
+    void OnDestroy()
+    {
+        // Kept for Restart, so they are killed with the toast.
+        startAnimator?.Kill();
+        endAnimator?.Kill();
+    }
 }

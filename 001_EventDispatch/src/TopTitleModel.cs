@@ -13,7 +13,7 @@ public class TopTitleModel
         if (data == null) {
             data = new TopTitleData();
         }
-        // Save runs on a timer thread while the setters may change data at any time.
+        // Save runs every 5 s on the main thread, between the setters' changes.
         ThreadSaveData.loop(save, 5000);
     }
     public BigDecimal IdleCoins {
@@ -41,7 +41,6 @@ public class TopTitleModel
         data.Coins = data.Coins + bigDecimal;
     }
     public void AddCash(long cash) {
-        // The += is not atomic, and the save timer may run at the same time.
         data.SuperCash += cash;
     }
     public void save(System.Object obj, System.Timers.ElapsedEventArgs a) {

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using System.Security.Cryptography;
@@ -34,11 +35,11 @@ public class XmlOperationUtil
     {
         string fileName = getFileName(ty);
         BinaryFormatter formatter = new BinaryFormatter();
-        FileStream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write);
-
-        formatter.Serialize(stream, pObject);
-        stream.Flush();
-        stream.Close();
+        using (FileStream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write))
+        {
+            formatter.Serialize(stream, pObject);
+            stream.Flush();
+        }
     }
 
     public object LoadXML(Type ty)
@@ -46,10 +47,18 @@ public class XmlOperationUtil
         string fileName = getFileName(ty);
         if (hasFile(fileName))
         {
-            FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
-            object obj = new BinaryFormatter().Deserialize(stream);
-            stream.Close();
-            return obj;
+            using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+            {
+                try
+                {
+                    return new BinaryFormatter().Deserialize(stream);
+                }
+                catch (SerializationException)
+                {
+                    // A corrupt or outdated save reads as no save.
+                    return null;
+                }
+            }
         }
         else
         {

@@ -34,10 +34,9 @@ namespace EventDispatch
 				hashDelegate = eventMaps[eventName] as Hashtable;
 			}
 
-			Object DelegateTarget = aDelegate.Target;
-			if(!hashDelegate.ContainsKey(DelegateTarget))
+			if(!hashDelegate.ContainsKey(aDelegate))
 			{
-				hashDelegate.Add(DelegateTarget, aDelegate);
+				hashDelegate.Add(aDelegate, aDelegate);
 			}
 
 			return true;
@@ -78,7 +77,7 @@ namespace EventDispatch
 			}
 			
 			Hashtable currentEventHash = eventMaps[eventName] as Hashtable;
-			object key = aDelegate.Target;
+			object key = aDelegate;
 			if(currentEventHash.ContainsKey(key))
 			{
 				currentEventHash.Remove(key);
