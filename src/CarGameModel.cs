@@ -14,11 +14,11 @@ public class CarGameModel
 
     private ManagerModel managerModel;
 
-    public delegate void UpdateAccelerate(float f);
+    public delegate void UpdateAccelerate(float multiplier);
 
     private UpdateAccelerate updateAccelerate;
 
-    public delegate void IsHavaManager(bool b);
+    public delegate void IsHavaManager(bool haveManager);
 
     private IsHavaManager isHavaManager;
 
@@ -81,7 +81,7 @@ public class CarGameModel
         countDownTimer = new CountDownTimer(1, time, OnTick, OnFinish);
     }
 
-    private void OnTick(int a, int remainTime)
+    private void OnTick(int type, int remainTime)
     {
         remainingTime = remainTime;
         messenger.Post("msg.progress.send.speed", (float)remainTime);
@@ -122,13 +122,13 @@ public class CarGameModel
     /// <summary>
     /// Only a true argument upgrades; either way the current yield speed is returned.
     /// </summary>
-    public BigDecimal UpGrade(bool obj)
+    public BigDecimal UpGrade(bool paid)
     {
-        if (obj)
+        if (paid)
         {
             carModel.Upgrade();
             /*增加下个阶段需要多时间加钻石*/
-            TopTitileGameModel.Instance.AddCash(carModel.UpdateSpeedCash(obj, carModel.CarData.Grade));
+            TopTitileGameModel.Instance.AddCash(carModel.UpdateSpeedCash(paid, carModel.CarData.Grade));
             messenger.Post("msg.car.view.update", carModel);
             /*小车的升级大厅金币显示*/
             messenger.Post("msg.car.upgradle.need.coins", carModel.CarData.UpGradeNeedCoins * discount);
@@ -137,18 +137,18 @@ public class CarGameModel
         return carModel.CarData.YieldSpeed;
     }
 
-    internal float UpdateShowProgressView(BigDecimal bigDecimal)
+    internal float UpdateShowProgressView(BigDecimal load)
     {
         // Progress is load divided by capacity, times 2; for example 50 coins with capacity 100
         // gives 1.0, so a half-full car already reports 1.
-        float progress = (float) (bigDecimal/carModel.CarData.CarCapacity*2);
+        float progress = (float) (load/carModel.CarData.CarCapacity*2);
         messenger.Post("msg.car.progress.load.time", progress);
         return progress;
     }
 
-    internal void CarLoadCoins(BigDecimal bigDecimal)
+    internal void CarLoadCoins(BigDecimal coins)
     {
-        carModel.LoadCoins(bigDecimal);
+        carModel.LoadCoins(coins);
     }
 
     internal BigDecimal GetCarYieldSpeed()
@@ -279,11 +279,11 @@ public class CarGameModel
     /// </summary>
     private float discount = 1.0f;
 
-    private void Discount(float d)
+    private void Discount(float reduceCostPercent)
     {
-        // d is the fraction taken off; for example 0.2 gives 0.8 times the cost. The new cost is
+        // reduceCostPercent is the fraction taken off; for example 0.2 gives 0.8 times the cost. The new cost is
         // posted at once so the upgrade button matches.
-        discount = 1.0f - d;
+        discount = 1.0f - reduceCostPercent;
         messenger.Post("msg.car.upgradle.need.coins", carModel.CarData.UpGradeNeedCoins * discount);
     }
 

@@ -174,9 +174,9 @@ public class CarManagerViewModel : BaseManagerViewModel
     /// 倒计时的Tick方法，以每秒为单位，
     /// 执行一次此方法，每秒回传一次需要的参数
     /// </summary>
-    /// <param name="f">计时次数</param>
+    /// <param name="type">计时器类型</param>
     /// <param name="remainTime">剩余时间</param>
-    void OnTick(int f, int remainTime)
+    void OnTick(int type, int remainTime)
     {
         // remainTime is in whole seconds and is formatted by TimeUtils.
         view.countDownText.text = TimeUtils.getTime(remainTime);

@@ -19,7 +19,7 @@ public class CarModel
         {
             carData = new CarData();
             carData.CarCapacity = GetCarCapacity(1);
-            carData.UpGradeNeedCoins = UpgradeCar(2);
+            carData.UpGradeNeedCoins = GetUpgradeCost(2);
             carData.YieldSpeed = getCarEarningsSpeed(1);
         }
         //初始化车厢速度与升级进度条百分比     
@@ -29,9 +29,9 @@ public class CarModel
         ThreadSaveData.loop(Save, 5000);
     }
 
-    public void LoadCoins(BigDecimal bigDecimal)
+    public void LoadCoins(BigDecimal coins)
     {
-        carData.CarLoadCapacity += bigDecimal;
+        carData.CarLoadCapacity += coins;
     }
 
     public void UninstallCoins()
@@ -51,7 +51,7 @@ public class CarModel
         carData.CarCapacity = GetCarCapacity(carData.Grade);
 
         //升级需要的金币数量升级
-        carData.UpGradeNeedCoins = UpgradeCar(carData.Grade + 1);
+        carData.UpGradeNeedCoins = GetUpgradeCost(carData.Grade + 1);
 
         //升级速度
         carData.YieldSpeed = getCarEarningsSpeed(carData.Grade);
@@ -68,42 +68,42 @@ public class CarModel
         // Reads carData.Grade and ignores floor; grades above 800 return 0 and keep the previous
         // step and percent.
         int cash = 0;
-        var thisFloor = carData.Grade;
+        var grade = carData.Grade;
 
-        if (thisFloor <= 10)
+        if (grade <= 10)
         {
             carData.AddCashNumber = 2;
-            cash = getNeedAddCash(isUpgrade, thisFloor, 4, 0, 10);
+            cash = getNeedAddCash(isUpgrade, grade, 4, 0, 10);
         }
-        else if (thisFloor <= 40)
+        else if (grade <= 40)
         {
             carData.AddCashNumber = 4;
-            cash = getNeedAddCash(isUpgrade, thisFloor, 4, 10, 40);
+            cash = getNeedAddCash(isUpgrade, grade, 4, 10, 40);
         }
-        else if (thisFloor <= 80)
+        else if (grade <= 80)
         {
             carData.AddCashNumber = 4;
-            cash = getNeedAddCash(isUpgrade, thisFloor, 10, 40, 80);
+            cash = getNeedAddCash(isUpgrade, grade, 10, 40, 80);
         }
-        else if (thisFloor <= 150)
+        else if (grade <= 150)
         {
             carData.AddCashNumber = 10;
-            cash = getNeedAddCash(isUpgrade, thisFloor, 10, 80, 150);
+            cash = getNeedAddCash(isUpgrade, grade, 10, 80, 150);
         }
-        else if (thisFloor <= 300)
+        else if (grade <= 300)
         {
             carData.AddCashNumber = 10;
-            cash = getNeedAddCash(isUpgrade, thisFloor, 10, 150, 300);
+            cash = getNeedAddCash(isUpgrade, grade, 10, 150, 300);
         }
-        else if (thisFloor <= 500)
+        else if (grade <= 500)
         {
             carData.AddCashNumber = 10;
-            cash = getNeedAddCash(isUpgrade, thisFloor, 20, 300, 500);
+            cash = getNeedAddCash(isUpgrade, grade, 20, 300, 500);
         }
-        else if (thisFloor <= 800)
+        else if (grade <= 800)
         {
             carData.AddCashNumber = 20;
-            cash = getNeedAddCash(isUpgrade, thisFloor, 20, 500, 800);
+            cash = getNeedAddCash(isUpgrade, grade, 20, 500, 800);
         }
       
        return cash;
@@ -117,28 +117,28 @@ public class CarModel
     /// </summary>
     private int getNeedAddCash(bool isUpgrade, int floor, int nextCash, int start, int end)
     {
-        var thisFloor = carData.Grade;
+        var grade = carData.Grade;
         var addCash = carData.AddCashNumber;
-        if (thisFloor == end)
+        if (grade == end)
         {
             carData.AddCashNumber = nextCash;
             carData.CashPercent = 0;
             return isUpgrade ? addCash : 0;
         }
-        carData.CashPercent = (float)(thisFloor - start) * 1.0f / (float)(end - start);
+        carData.CashPercent = (float)(grade - start) * 1.0f / (float)(end - start);
         return 0;
     }
 
 
 
-    public BigDecimal UpgradeCar(int grade)
+    public BigDecimal GetUpgradeCost(int grade)
     {
         // The cost is 425·e^(0.18·grade). Example: grade 2 gives about 611.
         BigDecimal needCoin = (BigDecimal)(System.Math.Pow(System.Math.Pow(System.Math.E, 0.18), (double)grade) * 425d);
         return needCoin;
     }
 
-    public void Save(object obj, ElapsedEventArgs a)
+    public void Save(object sender, ElapsedEventArgs e)
     {
         XmlOperationUtil.GetInstance().WriteXML(carData, typeof(CarData));
     }
@@ -155,14 +155,14 @@ public class CarModel
     {
         // Base multiplier of 40, raised by 2.5× at grade 20 and 6.25× at grade 50; from grade 100
         // on it is 2.5^(grade/200+3) using integer division.
-        BigDecimal o = 40;
+        BigDecimal multiplier = 40;
         if (grade >= 20)
         {
-            if (grade < 50) { o *= (BigDecimal)2.5; }
-            else if (grade < 100) { o = o * (BigDecimal)System.Math.Pow(2.5, 2); }
-            else { o = o * (BigDecimal)System.Math.Pow(2.5, (double)(grade / 200 + 3)); }
+            if (grade < 50) { multiplier *= (BigDecimal)2.5; }
+            else if (grade < 100) { multiplier = multiplier * (BigDecimal)System.Math.Pow(2.5, 2); }
+            else { multiplier = multiplier * (BigDecimal)System.Math.Pow(2.5, (double)(grade / 200 + 3)); }
         }
-        // Yield is e^(0.3·grade)·o. Example: grade 1 gives about 54.
-        return (BigDecimal)System.Math.Pow(System.Math.Pow(System.Math.E, 0.3), (double)grade) * o;
+        // Yield is e^(0.3·grade)·multiplier. Example: grade 1 gives about 54.
+        return (BigDecimal)System.Math.Pow(System.Math.Pow(System.Math.E, 0.3), (double)grade) * multiplier;
     }
 }

@@ -110,21 +110,21 @@ public class CarViewModel : MonoBehaviour
     /// <summary>
     /// 技能加速
     /// </summary>
-    /// <param name="obj"></param>
-    private void SkillAccelerate(float obj)
+    /// <param name="multiplier"></param>
+    private void SkillAccelerate(float multiplier)
     {
         // Multiplies the tween time scale. Running tweens pick it up only when MoveFirst,
         // MoveSecond or ShowProgress set it again.
-        accelerate = obj;
+        accelerate = multiplier;
     }
 
     /// <summary>
     /// 技能折扣
     /// </summary>
-    /// <param name="obj"></param>
-    private void SkillDiscount(float obj)
+    /// <param name="reduceCostPercent"></param>
+    private void SkillDiscount(float reduceCostPercent)
     {
-        discount = obj;
+        discount = reduceCostPercent;
         // A discount of 0 means no discount, not a free upgrade.
         if (discount != 0)
         {
@@ -139,10 +139,10 @@ public class CarViewModel : MonoBehaviour
     /// <summary>
     /// 是否安排矿工
     /// </summary>
-    /// <param name="obj"></param>
-    private void IsHaveManager(bool obj)
+    /// <param name="haveManager"></param>
+    private void IsHaveManager(bool haveManager)
     {
-        isHaveManager = obj;
+        isHaveManager = haveManager;
         // If the car stopped waiting for a click, having a manager now sends the pending collect
         // request at once.
         if (isWaitAccept && isHaveManager)
@@ -173,10 +173,10 @@ public class CarViewModel : MonoBehaviour
     /// <summary>
     /// 接收升级结果
     /// </summary>
-    /// <param name="obj"></param>
-    private void Result(bool obj)
+    /// <param name="success"></param>
+    private void Result(bool success)
     {
-        if (obj)
+        if (success)
         {
             //升级
             carModel.Upgrade();
@@ -201,12 +201,12 @@ public class CarViewModel : MonoBehaviour
         }
     }
 
-    private void CollectCoin(BigDecimal obj)
+    private void CollectCoin(BigDecimal coins)
     {
-        carModel.LoadCoins(obj);
+        carModel.LoadCoins(coins);
         carView.coin.SetActive(true);
         DropCoin();
-        ShowProgress(obj);
+        ShowProgress(coins);
     }
 
     private void MoveSecond()
@@ -290,12 +290,12 @@ public class CarViewModel : MonoBehaviour
     /// <summary>
     /// 显示进度
     /// </summary>
-    /// <param name="bigDecimal"></param>
-    private void ShowProgress(BigDecimal bigDecimal)
+    /// <param name="load"></param>
+    private void ShowProgress(BigDecimal load)
     {
         // Fill time is 2 s times load divided by capacity. Example: a half-full load takes 1 s,
         // shortened further by accelerate.
-        var t = carView.progress.DOFillAmount(1, (float)(bigDecimal / carModel.CarData.CarCapacity * 2));
+        var t = carView.progress.DOFillAmount(1, (float)(load / carModel.CarData.CarCapacity * 2));
         t.timeScale = accelerate;
         t.OnComplete(SendReduceCoins);
     }
@@ -318,9 +318,9 @@ public class CarViewModel : MonoBehaviour
         // loop after the current drop.
         if (carView.coin.activeSelf)
         {
-            Vector2 vector2 = carView.coin.transform.localPosition;
-            vector2.y = 2.159f;
-            carView.coin.transform.localPosition = vector2;
+            Vector2 localPosition = carView.coin.transform.localPosition;
+            localPosition.y = 2.159f;
+            carView.coin.transform.localPosition = localPosition;
             var a = 1f;
             carView.coin.transform.DOLocalMoveY(a, 0.5f).OnComplete(DropCoin);
         }
@@ -395,9 +395,9 @@ public class CarViewModel : MonoBehaviour
     /// <summary>
     /// 每秒钟回调双倍收益时间
     /// </summary>
-    /// <param name="a"></param>
+    /// <param name="type"></param>
     /// <param name="remainTime"></param>
-    private void OnTick(int a, int remainTime)
+    private void OnTick(int type, int remainTime)
     {
         remainingTime = remainTime;//剩余收益时间
         messenger.Post("msg.progress.send.speed", (float)remainTime);

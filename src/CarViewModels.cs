@@ -56,18 +56,18 @@ public class CarViewModels : MonoBehaviour
         MoveFirst();
     }
 
-    private void UpdateUpgradleNeedCoinsView(BigDecimal obj)
+    private void UpdateUpgradleNeedCoinsView(BigDecimal needCoins)
     {
-        carView.needCoin.text = obj.ToString();
+        carView.needCoin.text = needCoins.ToString();
     }
 
     /// <summary>
     /// 修改加速倍率
     /// </summary>
-    /// <param name="obj"></param>
-    private void UpdateAccelerate(float obj)
+    /// <param name="multiplier"></param>
+    private void UpdateAccelerate(float multiplier)
     {
-        accelerate = obj;
+        accelerate = multiplier;
     }
 
     private void Start()
@@ -124,7 +124,7 @@ public class CarViewModels : MonoBehaviour
         MoveFirst();
     }
 
-    private void ShowProgress(float obj)
+    private void ShowProgress(float loadTime)
     {
         // This forces the first leg to finish at once so the cart is at firstEndPositionX before
         // loading starts. If MoveFirst has never run, moveFirst is still null.
@@ -133,8 +133,8 @@ public class CarViewModels : MonoBehaviour
 
         carView.coin.SetActive(true);
         DropCoin();
-        // obj is the load time in seconds. With accelerate at 2, a 3 s load fills in 1.5 s.
-        var progress = DOTweenModuleUI.DOFillAmount(carView.progress, 1, obj);
+        // loadTime is the load time in seconds. With accelerate at 2, a 3 s load fills in 1.5 s.
+        var progress = DOTweenModuleUI.DOFillAmount(carView.progress, 1, loadTime);
         progress.OnComplete(ResetFillAmount);
         progress.timeScale = accelerate;
     }

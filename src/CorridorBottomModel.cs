@@ -35,16 +35,16 @@ public class CorridorBottomModel
 
     private BigDecimal CalculateCostCoins()
     {
-        int grades = data.Floor;
-        if (grades == 1)
+        int floor = data.Floor;
+        if (floor == 1)
         {
             return 10;
         }
-        else if (grades == 2)
+        else if (floor == 2)
         {
             return 1000;
         }
-        else if (grades == 3)
+        else if (floor == 3)
         {
             return 30000;
         }
@@ -53,7 +53,7 @@ public class CorridorBottomModel
             // From floor 4 on the price grows 20 times per floor, e.g. floor 5 costs 30000 × 400 =
             // 12,000,000.
             BigDecimal cost = 30000;
-            return BigDecimal.Pow(20, grades - 3) * cost;
+            return BigDecimal.Pow(20, floor - 3) * cost;
         }
     }
     private long CalculateCostCash()

@@ -115,7 +115,7 @@ public class CorridorModel
 	    ThreadSaveData.loop(Save, 5000);
 	}
 
-	public void Save(object obj, ElapsedEventArgs a) {
+	public void Save(object sender, ElapsedEventArgs e) {
         XmlOperationUtil.GetInstance().WriteXML(datas, typeof(List<CorridorData>));
 	}
 
@@ -177,26 +177,26 @@ public class CorridorModel
 
 	private BigDecimal CalculateYieldSpeed (int floor, int grade)
 	{
-        BigDecimal StarteDamage = 3.2;
+        BigDecimal startSpeed = 3.2;
         //每次升级的数值增加变化
         float C = 0.09f;
         BigDecimal P = MINE_EARNINGS_RADIX;
         if (floor == 2) {
-            StarteDamage = 160f;
+            startSpeed = 160f;
         } else if (floor > 2) {
             // Base speed: 3.2, then 160 times 10 per floor above 2; for example floor 4 is 16000.
-            StarteDamage = 160f * BigDecimal.Pow(10,floor-2);
+            startSpeed = 160f * BigDecimal.Pow(10,floor-2);
 		}
 
         // Above grade 25 the speed goes on from grade 25's, growing by e^0.08 a grade.
         if (grade > 25)
         {
             C = 0.08f;
-            StarteDamage = StarteDamage * BigDecimal.Pow(P, 25);
+            startSpeed = startSpeed * BigDecimal.Pow(P, 25);
 			P = Math.Pow(Math.E,C);
             grade -= 25;
 		}
-			return BigDecimal.Pow(P, grade) * StarteDamage;
+			return BigDecimal.Pow(P, grade) * startSpeed;
 	}
 
     private BigDecimal CalculateYieldOnce(int floor, int grade) {
@@ -209,56 +209,56 @@ public class CorridorModel
     /// </summary>
     private int UpdateSpeedCash(bool isUpgrade, int floor)
     {
-        int needAddGrade = 0;
+        int cash = 0;
         int grade = datas[(floor - 1)].Grade;
 
         if (grade <= MINE_TIME)
         {
             datas[(floor - 1)].AddCashNumber = 2;
-            needAddGrade = getNeedAddCash(isUpgrade, floor, 4, 0, MINE_TIME);
+            cash = getNeedAddCash(isUpgrade, floor, 4, 0, MINE_TIME);
             
         }
         else if (grade <= 40)
         {
             datas[(floor - 1)].AddCashNumber = 4;
-            needAddGrade = getNeedAddCash(isUpgrade, floor, 4, MINE_TIME, 40);
+            cash = getNeedAddCash(isUpgrade, floor, 4, MINE_TIME, 40);
         }
         else if (grade <= 80)
         {
             datas[(floor - 1)].AddCashNumber = 4;
-            needAddGrade = getNeedAddCash(isUpgrade, floor, MINE_TIME, 40, 80);
+            cash = getNeedAddCash(isUpgrade, floor, MINE_TIME, 40, 80);
         }
         else if (grade <= 150)
         {
             datas[(floor - 1)].AddCashNumber = MINE_TIME;
-            needAddGrade = getNeedAddCash(isUpgrade, floor, MINE_TIME, 80, 150);
+            cash = getNeedAddCash(isUpgrade, floor, MINE_TIME, 80, 150);
         
         }
         else if (grade <= 300)
         {
             datas[(floor - 1)].AddCashNumber = MINE_TIME;
-            needAddGrade = getNeedAddCash(isUpgrade, floor, MINE_TIME, 150, 300);
+            cash = getNeedAddCash(isUpgrade, floor, MINE_TIME, 150, 300);
 
         }
         else if (grade <= 500)
         {
             datas[(floor - 1)].AddCashNumber = MINE_TIME;
-            needAddGrade = getNeedAddCash(isUpgrade, floor, 20, 300, 500);
+            cash = getNeedAddCash(isUpgrade, floor, 20, 300, 500);
 
         }
         else if (grade <= 800)
         {
             datas[(floor - 1)].AddCashNumber = 20;
-            needAddGrade = getNeedAddCash(isUpgrade, floor, 20, 500, 800);
+            cash = getNeedAddCash(isUpgrade, floor, 20, 500, 800);
         }
 
-        return needAddGrade;
+        return cash;
     }
 
     private int getNeedAddCash(bool isUpgrade, int floor, int nextCash, int start, int end)
     {
         int grade = datas[(floor - 1)].Grade;
-        int maxGrade = datas[(floor - 1)].AddCashNumber;
+        int addCash = datas[(floor - 1)].AddCashNumber;
         // On reaching the tier's end grade, the old reward is paid only when this is a real
         // upgrade, the next reward is stored, and progress is set to 1.
         if (grade == end)
@@ -266,7 +266,7 @@ public class CorridorModel
             datas[(floor - 1)].AddCashNumber = nextCash;
             datas[(floor - 1)].CashPercent = 0;
             if (isUpgrade) {
-                return maxGrade;
+                return addCash;
             }        
         } 
         // Progress within the tier; for example grade 25 in 10–40 gives 0.5.

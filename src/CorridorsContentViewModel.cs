@@ -35,11 +35,11 @@ public class CorridorsContentViewModel : MonoBehaviour
         messenger.Subscribe<bool>(GameMessage.MSG_CORRIDOR_UPGRADLE_BUTTON_STATE, SetButtonState);
     }
 
-    private void SetButtonState(bool obj)
+    private void SetButtonState(bool isEnabled)
     {
         // Toggling enabled, rather than interactable, turns off clicks without changing the
         // button's look.
-        view.mineUpgradeBtn.enabled = obj;
+        view.mineUpgradeBtn.enabled = isEnabled;
     }
 
     private void Start()

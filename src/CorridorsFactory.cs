@@ -58,8 +58,8 @@ public class CorridorsFactory : MonoBehaviour
             // The context must be set before AddComponent so CorridorsController can read it
             // during its Awake.
             newCorridor.SetContext(gameContext);
-            var newOrrioders = newCorridor.AddComponent<CorridorsController>();
-            newOrrioders.SetData(datas[i]);
+            var corridorsController = newCorridor.AddComponent<CorridorsController>();
+            corridorsController.SetData(datas[i]);
             var originalPosition = newCorridor.transform.localPosition;
             originalPosition.y -= CORRIDORS_HEIGHT * i;
             newCorridor.transform.localPosition = originalPosition;
@@ -68,14 +68,14 @@ public class CorridorsFactory : MonoBehaviour
 
     public void AddCorridor(CorridorData msg)
     {
-        GameObject upgradeCorridor = Instantiate(corridor, sceneView.transform);
-        upgradeCorridor.SetContext(gameContext);
-        var newOrrioders = upgradeCorridor.AddComponent<CorridorsController>();
-        newOrrioders.SetData(msg);
-        var originalPosition = upgradeCorridor.transform.localPosition;
+        GameObject newCorridor = Instantiate(corridor, sceneView.transform);
+        newCorridor.SetContext(gameContext);
+        var corridorsController = newCorridor.AddComponent<CorridorsController>();
+        corridorsController.SetData(msg);
+        var originalPosition = newCorridor.transform.localPosition;
         // Floor is 1-based here. Floor 1 matches index 0 of InitView, and floor 4 sits at 3 × 2.6
         // = 7.8 below.
         originalPosition.y -= CORRIDORS_HEIGHT * (msg.Floor - 1);
-        upgradeCorridor.transform.localPosition = originalPosition;
+        newCorridor.transform.localPosition = originalPosition;
     }
 }

@@ -137,7 +137,7 @@ public class DialogFactory : MonoBehaviour
         DoubleIdleDialog.GetComponent<DialogController>().Open();
     }
 
-    void GetIdleCoins(BigDecimal obj)
+    void GetIdleCoins(BigDecimal idleCoins)
     {
         // The first idle-income response only sets the flag and shows nothing, so the dialog
         // appears from the second launch on.
@@ -145,7 +145,7 @@ public class DialogFactory : MonoBehaviour
         {
             ShowDialog(IDLEINCOME_DIALOG_NAME);
             // ShowDialog has just created IncomeDialog, so it is non-null here.
-            IncomeDialog.GetComponent<IdleIncomeDialogViewModel>().GetIdleCoins(obj);
+            IncomeDialog.GetComponent<IdleIncomeDialogViewModel>().GetIdleCoins(idleCoins);
         }
         else
         {

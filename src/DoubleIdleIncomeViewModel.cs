@@ -8,7 +8,7 @@ public class DoubleIdleIncomeViewModel : AbstractViewModel
 {
     private DoubleIdleIncomeDialogView view;
     private BigDecimal idleCoins;
-    private IDisposable ip1;
+    private IDisposable idleIncomeSubscription;
     protected override void OnStart()
     {
     }
@@ -16,13 +16,13 @@ public class DoubleIdleIncomeViewModel : AbstractViewModel
     protected override void Setup()
     {
         view = gameObject.GetComponent<DoubleIdleIncomeDialogView>();
-        ip1 = messenger.Subscribe<BigDecimal>("double.idleincome", AcceptIdleIncome);
+        idleIncomeSubscription = messenger.Subscribe<BigDecimal>("double.idleincome", AcceptIdleIncome);
         view.receive.onClick.AddListener(ReceiveIdleIncome);
     }
 
-    private void AcceptIdleIncome(BigDecimal obj)
+    private void AcceptIdleIncome(BigDecimal idleIncome)
     {
-        idleCoins = obj;
+        idleCoins = idleIncome;
         view.noDoubleCoins.text = idleCoins.ToString();
         view.toDoubleCoins.text = (idleCoins * 2).ToString();
     }
@@ -41,7 +41,7 @@ public class DoubleIdleIncomeViewModel : AbstractViewModel
     {
         // Credits twice the received amount on every destroy, whatever way the dialog closed.
         AddCoins();
-        ip1.Dispose();
+        idleIncomeSubscription.Dispose();
     }
 
 }

@@ -10,9 +10,9 @@ using UniRx.Async;
 /// </summary>
 public class ElevatorGameModel
 {
-    public delegate void IsHavaManager(bool b);
+    public delegate void IsHavaManager(bool haveManager);
 
-    public delegate void UpdateAccelerate(float f);
+    public delegate void UpdateAccelerate(float accelerate);
 
     ElevatorLocationAndTime elevatorLocationAndTime;
     Messenger messenger;
@@ -63,16 +63,16 @@ public class ElevatorGameModel
     }
 
     /// <summary>
-    /// obj is the result of the coin payment; when it is false nothing changes and the current
+    /// paid is the result of the coin payment; when it is false nothing changes and the current
     /// yield speed is returned.
     /// </summary>
-    public BigDecimal UpGrade(bool obj, int corridorCount)
+    public BigDecimal UpGrade(bool paid, int corridorCount)
     {
-        if (obj)
+        if (paid)
         {
             elevatorModel.upGrade(corridorCount);
             // Cash reward is taken from the grade after the upgrade has been applied.
-            TopTitileGameModel.Instance.AddCash(elevatorModel.UpdateSpeedCash(obj,elevatorModel.ElevatorData.Grade));
+            TopTitileGameModel.Instance.AddCash(elevatorModel.UpdateSpeedCash(paid,elevatorModel.ElevatorData.Grade));
             messenger.Post<ElevatorModel>("msg.elevator.view.update",elevatorModel);
             // Price is reposted with the discount still applied, so a running discount skill keeps
             // showing the reduced price.
@@ -101,19 +101,19 @@ public class ElevatorGameModel
     /// <summary>
     /// Stores the amount so CollectCoinEnd can load it once the progress wait ends.
     /// </summary>
-    internal float UpdateShowProgressView(BigDecimal bigDecimal, float elevatorAccelerate)
+    internal float UpdateShowProgressView(BigDecimal coins, float elevatorAccelerate)
     {
-        collectCoins = bigDecimal;
+        collectCoins = coins;
         // Load time is 2 seconds for a full load, scaled by the share of capacity and divided by
         // the speed. Example: 50 coins into capacity 100 at speed 2 gives 0.5 seconds.
-        float time = (float)(float)((bigDecimal / elevatorModel.ElevatorData.ElevatorCapacity) * (BigDecimal)2f / (BigDecimal)elevatorAccelerate);
+        float time = (float)(float)((coins / elevatorModel.ElevatorData.ElevatorCapacity) * (BigDecimal)2f / (BigDecimal)elevatorAccelerate);
         messenger.Post("msg.elevator.progress.load.time", time);
         return time;
     }
 
-    internal bool IsLoadFull()
+    internal bool HasRoom()
     {
-        // True while there is still room, despite the name; GameModel keeps going down only while
+        // True while there is still room; GameModel keeps going down only while
         // this holds.
         return elevatorModel.ElevatorData.ElevatorCapacity > elevatorModel.ElevatorData.ElevatorLoadCapacity;
     }
@@ -128,9 +128,9 @@ public class ElevatorGameModel
     /// </summary>
     internal BigDecimal UninstallCoin()
     {
-        BigDecimal bd = elevatorModel.ElevatorData.ElevatorLoadCapacity;
+        BigDecimal unloadedCoins = elevatorModel.ElevatorData.ElevatorLoadCapacity;
         elevatorModel.reduceElevatorCoin();
-        return bd;
+        return unloadedCoins;
     }
 
     internal BigDecimal CollectCoinEnd()
@@ -168,13 +168,13 @@ public class ElevatorGameModel
     /// </summary>
     void UpdateManagerData()
     {
-        IntAndInt intAndInt;
+        IntAndInt status;
         //当前管理员数据
         var mgrData = managerModel.CurManager(GameModel.TYPE_ELEVATOR);
         if (mgrData == null)
         {
             //没有电梯管理员
-            intAndInt = new IntAndInt(GameModel.TYPE_ELEVATOR, 0);
+            status = new IntAndInt(GameModel.TYPE_ELEVATOR, 0);
             ChangeHaveManager(false);
             // Speed and discount are reset so an old skill does not outlast a fired manager.
             Accelerate(1);
@@ -188,22 +188,22 @@ public class ElevatorGameModel
                 if (mgrData.skillType == 1)
                 {
                     //加速持续中
-                    intAndInt = new IntAndInt(GameModel.TYPE_ELEVATOR, 4);
+                    status = new IntAndInt(GameModel.TYPE_ELEVATOR, 4);
                     Discount(0);
                     Accelerate(mgrData.multiplySpeed);
                 }
                 else
                 {
                     //减价持续中
-                    intAndInt = new IntAndInt(GameModel.TYPE_ELEVATOR, 3);
+                    status = new IntAndInt(GameModel.TYPE_ELEVATOR, 3);
                     Discount(mgrData.reduceCostPercent);
                     Accelerate(1);
                 }
 
                 // Seconds are rounded up so the timer never ends before the end time; when it ends
                 // it calls this method again to move to the next state.
-                var przzp = (int)Math.Ceiling((mgrData.accelerateEndTime - DateTime.Now).TotalSeconds);
-                managerModel.AddTimer(GameModel.TYPE_ELEVATOR, new CountDownTimer(GameModel.TYPE_ELEVATOR, przzp, UpdateCountDown, UpdateManagerData));
+                var remainSeconds = (int)Math.Ceiling((mgrData.accelerateEndTime - DateTime.Now).TotalSeconds);
+                managerModel.AddTimer(GameModel.TYPE_ELEVATOR, new CountDownTimer(GameModel.TYPE_ELEVATOR, remainSeconds, UpdateCountDown, UpdateManagerData));
             }
             else
             {
@@ -214,28 +214,28 @@ public class ElevatorGameModel
                 {
                     //技能冷却中
                     if (mgrData.skillType == 1)
-                        intAndInt = new IntAndInt(GameModel.TYPE_ELEVATOR, 6);
+                        status = new IntAndInt(GameModel.TYPE_ELEVATOR, 6);
                     else
-                        intAndInt = new IntAndInt(GameModel.TYPE_ELEVATOR, 5);
+                        status = new IntAndInt(GameModel.TYPE_ELEVATOR, 5);
 
-                    var przz = (int)Math.Ceiling((mgrData.coolingEndTime - DateTime.Now).TotalSeconds);
-                    managerModel.AddTimer(GameModel.TYPE_ELEVATOR, new CountDownTimer(GameModel.TYPE_ELEVATOR, przz, UpdateCountDown, UpdateManagerData));
+                    var remainSeconds = (int)Math.Ceiling((mgrData.coolingEndTime - DateTime.Now).TotalSeconds);
+                    managerModel.AddTimer(GameModel.TYPE_ELEVATOR, new CountDownTimer(GameModel.TYPE_ELEVATOR, remainSeconds, UpdateCountDown, UpdateManagerData));
 
                 }
                 else
                 {
                     //雇佣状态
                     if (mgrData.skillType == 1)
-                        intAndInt = new IntAndInt(GameModel.TYPE_ELEVATOR, 2);
+                        status = new IntAndInt(GameModel.TYPE_ELEVATOR, 2);
                     else
-                        intAndInt = new IntAndInt(GameModel.TYPE_ELEVATOR, 1);
+                        status = new IntAndInt(GameModel.TYPE_ELEVATOR, 1);
 
 
                 }
 
             }
         }
-        messenger.Post("msg.manager.status.change", intAndInt);
+        messenger.Post("msg.manager.status.change", status);
 
     }
     public void UpdateCountDown(int floor, int remainTime)
@@ -246,10 +246,10 @@ public class ElevatorGameModel
     {
         updateAccelerate(speed);
     }
-    void Discount(float d)
+    void Discount(float reduceCostPercent)
     {
         // A skill passes a reduce fraction; 0 restores full price.
-        this.discount = (1 - d);
+        this.discount = (1 - reduceCostPercent);
         messenger.Post("msg.elevator.upgradle.need.coins", elevatorModel.ElevatorData.UpGradeNeedCoins * (BigDecimal)discount);
     }
     void ChangeHaveManager(bool haveManager)

@@ -140,7 +140,7 @@ public class ElevatorManagerViewModel : BaseManagerViewModel {
         animator.SetInteger(MANAGER_ANIMATOR_SIGN, status);
     }
 
-    private void OnTick(int a, int remainTime) {
+    private void OnTick(int type, int remainTime) {
         view.countDownText.text = TimeUtils.getTime(remainTime);
         view.countDownText.GetComponent<ContentSizeFitter>().SetLayoutHorizontal();
     }

@@ -33,9 +33,9 @@ public class ElevatorModel
     }
 
     //装钱
-    public void addElevatorCoin(BigDecimal bigDecimal)
+    public void addElevatorCoin(BigDecimal coins)
     {
-        elevatorData.ElevatorLoadCapacity += bigDecimal;
+        elevatorData.ElevatorLoadCapacity += coins;
     }
     //卸钱
     public void reduceElevatorCoin()
@@ -132,14 +132,14 @@ public class ElevatorModel
     public BigDecimal getLiftCapacity(int grade)
     {
         BigDecimal initialValue = 450;
-        double num = 0.28;
-        double b = Math.Pow(Math.E, num);
+        double exponent = 0.28;
+        double growthBase = Math.Pow(Math.E, exponent);
         int power = grade;
         if (grade >= 20)
         {
-            initialValue *= Math.Pow(b, 19);
-            num = 0.14;
-            b = Math.Pow(Math.E, num);//1.15f
+            initialValue *= Math.Pow(growthBase, 19);
+            exponent = 0.14;
+            growthBase = Math.Pow(Math.E, exponent);//1.15f
             power = grade - 19;
         }
         if (grade >= 10)
@@ -166,7 +166,7 @@ public class ElevatorModel
               initialValue *=  Math.Pow(2.5, grade/200 + 4);
             }
         }
-        return Math.Pow(b, power) * initialValue;
+        return Math.Pow(growthBase, power) * initialValue;
     }
     public BigDecimal GetLiftEarningsSpeed(BigDecimal capacity, int floor)
     {
@@ -174,7 +174,7 @@ public class ElevatorModel
         return capacity / ((LOAD_TOTAL_TIME + floor * MOVE_ONE_FLOOR_TIME) * 2);
     }
 
-    public void Save(object obj, ElapsedEventArgs a)
+    public void Save(object sender, ElapsedEventArgs e)
     {
         XmlOperationUtil.GetInstance().WriteXML(elevatorData, typeof(ElevatorData));
     }

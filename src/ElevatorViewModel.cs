@@ -76,24 +76,24 @@ public class ElevatorViewModel : MonoBehaviour
         messenger.Post<BigDecimal>("msg.coincenter.accept.elevator.idleincome", isHaveManager ? elevatorModel.ElevatorData.YieldSpeed : 0);
         elevatorView.elevatorSpeed.text = elevatorModel.ElevatorData.YieldSpeed.ToString() + "/秒";
     }
-    private void CollectCoins(BigDecimal obj) {
-        collectCoin = obj;
+    private void CollectCoins(BigDecimal coins) {
+        collectCoin = coins;
         showProgress(collectCoin);
     }
     /// <summary>
     /// 升级结果
     /// </summary>
-    /// <param name="obj">true升级成功 false 升级失败</param>
-    private void Result(bool obj) {
-        if (obj) {
+    /// <param name="success">true升级成功 false 升级失败</param>
+    private void Result(bool success) {
+        if (success) {
             elevatorModel.upGrade(corridorCount);
             UpdateView();
             messenger.Post<BigDecimal>("msg.coincenter.accept.elevator.idleincome", isHaveManager ? elevatorModel.ElevatorData.YieldSpeed : 0);
         }
     }
 
-    void IsHaveManager(bool obj) {
-        isHaveManager = obj;
+    void IsHaveManager(bool haveManager) {
+        isHaveManager = haveManager;
         // Hiring a manager while idle starts a trip at once; mid-trip, the running cycle carries
         // on by itself.
         if (isComplete && isHaveManager) {
@@ -107,13 +107,13 @@ public class ElevatorViewModel : MonoBehaviour
         }
     }
 
-    void SkillAccelerate(float obj) {
-        accelerate = obj;
+    void SkillAccelerate(float speed) {
+        accelerate = speed;
         
     }
 
-    void SkillDiscount(float obj) {
-        discount = obj;
+    void SkillDiscount(float reduceCostPercent) {
+        discount = reduceCostPercent;
         // Zero means no discount skill; otherwise discount is the multiplier applied to the cost,
         // e.g. 100 coins * 0.8 shows 80.
         if (discount != 0) {
@@ -197,8 +197,8 @@ public class ElevatorViewModel : MonoBehaviour
         BigDecimal elevatorCapacity = elevatorModel.ElevatorData.ElevatorCapacity;
         BigDecimal elevatorLoadCapacity = elevatorModel.ElevatorData.ElevatorLoadCapacity;
         // Free space left in the elevator is what gets requested from the corridor at moveCount.
-        BigDecimal idleIncome = elevatorCapacity - elevatorLoadCapacity;
-        mineAndCoin.Data2 = idleIncome;
+        BigDecimal remainingSpace = elevatorCapacity - elevatorLoadCapacity;
+        mineAndCoin.Data2 = remainingSpace;
         messenger.Post<IntAndBigDecimal>("msg.elevator.msgcollectcoins", mineAndCoin);
     }
 
@@ -219,10 +219,10 @@ public class ElevatorViewModel : MonoBehaviour
         showProgress(elevatorModel.ElevatorData.ElevatorLoadCapacity);
     }
 
-    private void showProgress(BigDecimal bigDecimal) {
+    private void showProgress(BigDecimal coins) {
         // Fill time scales with the load, with a full load taking 2 s, e.g. half capacity fills in
         // 1 s.
-        elevatorView.progress.DOFillAmount(1f, (float)(bigDecimal / elevatorModel.ElevatorData.ElevatorCapacity * 2)).OnComplete(isMoveDirection);
+        elevatorView.progress.DOFillAmount(1f, (float)(coins / elevatorModel.ElevatorData.ElevatorCapacity * 2)).OnComplete(isMoveDirection);
     }
 
     /// <summary>

@@ -67,11 +67,11 @@ public class ElevatorViewModels : MonoBehaviour
     }
 
     //进度条加载
-    private void ShowProgress(float obj)
+    private void ShowProgress(float loadTime)
     {
         // No timeScale is set here, so the cart's acceleration rate has no effect on the elevator
         // bar.
-        DOTweenModuleUI.DOFillAmount(elevatorView.progress, 1, obj)
+        DOTweenModuleUI.DOFillAmount(elevatorView.progress, 1, loadTime)
             .OnComplete(ResetFillAmount);
     }
 
@@ -99,14 +99,14 @@ public class ElevatorViewModels : MonoBehaviour
         progressText.GetComponent<ContentSizeFitter>().SetLayoutHorizontal();
     }
 
-    private void UpdateYieldSpeed(BigDecimal bigDecimal)
+    private void UpdateYieldSpeed(BigDecimal yieldSpeed)
     {
-        elevatorView.elevatorSpeed.text = bigDecimal + "/秒";
+        elevatorView.elevatorSpeed.text = yieldSpeed + "/秒";
         elevatorView.elevatorSpeed.GetComponent<ContentSizeFitter>().SetLayoutHorizontal();
     }
 
-    private void UpdateUpgradleNeedCoinsView(BigDecimal bigDecimal)
+    private void UpdateUpgradleNeedCoinsView(BigDecimal needCoins)
     {
-        elevatorView.needCoin.text = bigDecimal.ToString();
+        elevatorView.needCoin.text = needCoins.ToString();
     }
 }

@@ -97,9 +97,9 @@ public class GameModel
     /// A newly hired carrier manager starts collecting at once; idle income counts only with a
     /// manager.
     /// </summary>
-    private void CarHavaManager(bool b)
+    private void CarHavaManager(bool haveManager)
     {
-        isCarHaveManager = b;
+        isCarHaveManager = haveManager;
         if (isCarHaveManager)
         {
             isWaitAccept = true;
@@ -111,15 +111,15 @@ public class GameModel
             topTitileGameModel.CaculateCarIndleIncome(0);
     }
 
-    private void CarUpdateAccelerate(float f)
+    private void CarUpdateAccelerate(float accelerate)
     {
-        carAccelerate = f;
+        carAccelerate = accelerate;
         messenger.Post("msg.car.move.accelerate", carAccelerate);
     }
 
-    private void ElevatorHavaManager(bool b)
+    private void ElevatorHavaManager(bool haveManager)
     {
-        isElevatorHaveManager = b;
+        isElevatorHaveManager = haveManager;
         // Hiring while the elevator is idle starts a trip; during construction startElevator does
         // this instead.
         if (isElevatorHaveManager && isElevatorComplete && !isFirstStartElevator)
@@ -133,9 +133,9 @@ public class GameModel
 
     }
 
-    private void ElevatorUpdateAccelerate(float f)
+    private void ElevatorUpdateAccelerate(float accelerate)
     {
-        elevatorAccelerate = f;
+        elevatorAccelerate = accelerate;
     }
 
     void MessengerSubscribe(Messenger messenger)
@@ -256,9 +256,9 @@ public class GameModel
         showProgress(elevatorGameModel.NeedUninstallElevatorCoins(), accelerate);
     }
 
-    async UniTask showProgress(BigDecimal bigDecimal, float accelerate)
+    async UniTask showProgress(BigDecimal coins, float accelerate)
     {
-        await UniTask.Delay(TimeSpan.FromSeconds(elevatorGameModel.UpdateShowProgressView(bigDecimal, accelerate)));
+        await UniTask.Delay(TimeSpan.FromSeconds(elevatorGameModel.UpdateShowProgressView(coins, accelerate)));
         isMoveDirection();
     }
 
@@ -281,7 +281,7 @@ public class GameModel
 
         // It goes down again only while floors remain and there is room; otherwise it goes back
         // up.
-        if (moveCount < corridorCount && elevatorGameModel.IsLoadFull())
+        if (moveCount < corridorCount && elevatorGameModel.HasRoom())
         {
             InitMoveDown(elevatorAccelerate);
         }
@@ -294,9 +294,9 @@ public class GameModel
     /// <summary>
     /// A tap only works with no manager and an idle elevator.
     /// </summary>
-    void AddOnClickElevatorListener(bool obj)
+    void AddOnClickElevatorListener(bool clicked)
     {
-        if (obj && !isElevatorHaveManager && isElevatorComplete)
+        if (clicked && !isElevatorHaveManager && isElevatorComplete)
             MoveDown(elevatorAccelerate);
     }
 
@@ -344,12 +344,12 @@ public class GameModel
         }
     }
 
-    async UniTask ShowProgress(BigDecimal bigDecimal)
+    async UniTask ShowProgress(BigDecimal loadCoins)
     {
-        await UniTask.Delay(TimeSpan.FromSeconds(carGameModel.UpdateShowProgressView(bigDecimal) / carAccelerate));
-        carGameModel.CarLoadCoins(bigDecimal);
+        await UniTask.Delay(TimeSpan.FromSeconds(carGameModel.UpdateShowProgressView(loadCoins) / carAccelerate));
+        carGameModel.CarLoadCoins(loadCoins);
         // Ground coins are taken only after the load wait, so the view shows them until then.
-        groundGameModel.ReduceCoins(bigDecimal);
+        groundGameModel.ReduceCoins(loadCoins);
         MoveSecond();
     }
 
@@ -362,9 +362,9 @@ public class GameModel
         MoveFirst();
     }
 
-    void AddOnClickCarListener(bool obj)
+    void AddOnClickCarListener(bool clicked)
     {
-        if (obj && !isCarHaveManager)
+        if (clicked && !isCarHaveManager)
         {
             isWaitAccept = true;
             CollectCoins();
@@ -393,9 +393,9 @@ public class GameModel
     /// <summary>
     /// The price is paid first; the upgrade only applies when the payment succeeds.
     /// </summary>
-    private void Upgrade(int obj)
+    private void Upgrade(int type)
     {
-        switch (obj)
+        switch (type)
         {
             case TYPE_CAR:
                 BigDecimal carIndleIncome = carGameModel.UpGrade(topTitileGameModel.Upgrade(carGameModel.GetUpGradeNeedCoins()));
@@ -406,9 +406,9 @@ public class GameModel
                 topTitileGameModel.CaculateElevatorIndleIncome(isElevatorHaveManager ? elevatorIndleIncome : 0);
                 break;
             default:
-                if (topTitileGameModel.Upgrade(corridorGameModel.UpgradeNeedCoins(obj)))
+                if (topTitileGameModel.Upgrade(corridorGameModel.UpgradeNeedCoins(type)))
                 {
-                    corridorGameModel.UpgradeMiner(obj);
+                    corridorGameModel.UpgradeMiner(type);
                     messenger.Post("msg.coincenter.respone.corridor.result");
                 }
                 break;
@@ -419,9 +419,9 @@ public class GameModel
     /// true pays in coins, false pays in cash; either way the elevator yield is recomputed for the
     /// new corridor count.
     /// </summary>
-    private void AddMine(bool obj)
+    private void AddMine(bool payWithCoins)
     {
-        if (obj)
+        if (payWithCoins)
         {
             if (topTitileGameModel.AddCorridorUpdate(corridorGameModel.AddCorridorNeedCoins()))
             {

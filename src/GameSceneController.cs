@@ -49,7 +49,7 @@ public class GameSceneController : MonoBehaviour
         CreateGroundFactory(context);
         CreateCarFactory(context);
         CreateTopTitleController(context);
-        CreateManager(context);
+        CreateElevatorManager(context);
         CreateCarManager(context);
         // save runs every 5000 ms on the main thread (ThreadSaveData posts it there).
         context.Get<Messenger>().Subscribe("msg.game.end", EndGame);
@@ -58,7 +58,7 @@ public class GameSceneController : MonoBehaviour
         //程序启动开启保存数据线程
 
         ThreadSaveData.loop(save, 5000);
-        StartCoroutine(doDig());
+        StartCoroutine(StartExitTimeSaving());
         game = new GameModel(context.Get<Messenger>());
         // The novice guide is added until its completion flag is set.
         if (!PlayerPrefsUtil.GetBool("msg.game.novice.complete"))
@@ -95,7 +95,7 @@ public class GameSceneController : MonoBehaviour
         }
     }
 
-    void CreateManager(Context context)
+    void CreateElevatorManager(Context context)
     {
         // Requires an ElevatorManager object in the scene; a missing one throws here.
         GameObject go = GameObject.Find("ElevatorManager");
@@ -222,7 +222,7 @@ public class GameSceneController : MonoBehaviour
     /// <summary>
     /// Timer callback; ThreadSaveData runs it on the main thread.
     /// </summary>
-    private void save(object obj, System.Timers.ElapsedEventArgs a)
+    private void save(object sender, System.Timers.ElapsedEventArgs e)
     {
         SaveManagerData();
     }
@@ -234,7 +234,7 @@ public class GameSceneController : MonoBehaviour
         }
     }
     //延迟开启保存退出时间线程
-    IEnumerator doDig()
+    IEnumerator StartExitTimeSaving()
     {
         // The exit-time saver starts two seconds after Start and then writes every 1000 ms.
         yield return new WaitForSeconds(2);
@@ -242,7 +242,7 @@ public class GameSceneController : MonoBehaviour
         ThreadSaveData.loop(saveExitTime, 1000);
 
     }
-    private void saveExitTime(object obj, System.Timers.ElapsedEventArgs a)
+    private void saveExitTime(object sender, System.Timers.ElapsedEventArgs e)
     {
         PlayerPrefsUtil.SetInt("msg.game.exit.time", (int)TimeUtils.ConvertDataTimeToLong((System.DateTime.Now)));
 

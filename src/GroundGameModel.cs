@@ -29,16 +29,16 @@ public class GroundGameModel
         this.sendCollectCoinsCar = sendCollectCoinsCar;
     }
 
-    public void AddCoins(BigDecimal obj)
+    public void AddCoins(BigDecimal coins)
     {
         // When the ground was empty, the waiting carrier is told after the coins are added.
         if (groundModel.GroundData.GroundWarehourse._bigIntValue == 0)
         {
-            groundModel.addCoin(obj);
+            groundModel.addCoin(coins);
             sendCollectCoinsCar();
         }
         else
-            groundModel.addCoin(obj);
+            groundModel.addCoin(coins);
         messenger.Post("msg.ground.view.update", groundModel.GroundData.GroundWarehourse);
     }
 

@@ -19,18 +19,18 @@ public class GroundModel{
         ThreadSaveData.loop(Save, 5000);
     }
 
-    public void addCoin(BigDecimal bigDecimal) {
-        groundData.GroundWarehourse = groundData.GroundWarehourse + bigDecimal;
+    public void addCoin(BigDecimal coins) {
+        groundData.GroundWarehourse = groundData.GroundWarehourse + coins;
     }
     /// <summary>
     /// 减少梯仓内金币
     /// </summary>
-    /// <param name="bigDecimal"></param>
-    public void reduceGroundWarehourseCoin(BigDecimal bigDecimal) {
-        groundData.GroundWarehourse = groundData.GroundWarehourse - bigDecimal;
+    /// <param name="coins"></param>
+    public void reduceGroundWarehourseCoin(BigDecimal coins) {
+        groundData.GroundWarehourse = groundData.GroundWarehourse - coins;
     }
 
-    public void Save(System.Object obj, System.Timers.ElapsedEventArgs a) {
+    public void Save(System.Object sender, System.Timers.ElapsedEventArgs e) {
         XmlOperationUtil.GetInstance().WriteXML(groundData, typeof(GroundData));
     }
 }

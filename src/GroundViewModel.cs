@@ -31,8 +31,8 @@ public class GroundViewModel : MonoBehaviour {
         messenger.Subscribe("msg.car.request.collect", ReduceCoins);
         groundView = GameObject.Find("GroundWarehourse").GetComponent<GroundView>();
     }
-    void CarState(bool obj) {
-        carState = obj;
+    void CarState(bool state) {
+        carState = state;
     }
 
     /// <summary>
@@ -50,17 +50,17 @@ public class GroundViewModel : MonoBehaviour {
     /// <summary>
     /// 梯仓增加金币
     /// </summary>
-    /// <param name="obj">金币</param>
-    private void AddCoins(BigDecimal obj) {
-        Debug.Log("梯仓增加:" + obj + "金币");
+    /// <param name="coins">金币</param>
+    private void AddCoins(BigDecimal coins) {
+        Debug.Log("梯仓增加:" + coins + "金币");
         // A waiting cart with an empty warehouse gets an immediate offer, since it will not ask
         // again.
         if (groundModel.GroundData.GroundWarehourse._bigIntValue == 0 && carState) {
-            groundModel.addCoin(obj);
+            groundModel.addCoin(coins);
             //直接请求响应
             RepoenseMSG();
         } else {
-            groundModel.addCoin(obj);
+            groundModel.addCoin(coins);
         }
         groundView.text.SetText(groundModel.GroundData.GroundWarehourse.ToString());
         groundView.text.GetComponent<ContentSizeFitter>().SetLayoutHorizontal();
@@ -70,10 +70,10 @@ public class GroundViewModel : MonoBehaviour {
     /// <summary>
     /// 小车请求收集金币
     /// </summary>
-    /// <param name="obj"></param>
-    private void RequestMSGCollect(BigDecimal obj) {
-        Debug.Log("小车请求收集:" + obj + "金币");
-        needCoin = obj;
+    /// <param name="requestedCoins"></param>
+    private void RequestMSGCollect(BigDecimal requestedCoins) {
+        Debug.Log("小车请求收集:" + requestedCoins + "金币");
+        needCoin = requestedCoins;
         RepoenseMSG();
     }
 

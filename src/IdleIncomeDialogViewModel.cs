@@ -29,16 +29,16 @@ public class IdleIncomeDialogViewModel : AbstractViewModel
     {
     }
 
-    private void ADFailiureCallback(string obj)
+    private void ADFailiureCallback(string placement)
     {
         DialogFactory.Instance.ShowToast("广告展示失败！", 1.5f);
     }
 
-    private void ADSuccessCallback(string obj)
+    private void ADSuccessCallback(string placement)
     {
         // Ad results are broadcast for every placement, so only this dialog's placement is
         // handled.
-        if (obj.Equals(APP_PLACEMENT))
+        if (placement.Equals(APP_PLACEMENT))
         {
             DialogFactory.Instance.ShowDialog("DOUBLE_IDLEINCOME_DIALOG");
             // Posted after the double dialog is shown so its view model is subscribed when the
@@ -48,7 +48,7 @@ public class IdleIncomeDialogViewModel : AbstractViewModel
         }
     }
 
-    public void GetIdleCoins(BigDecimal obj)
+    public void GetIdleCoins(BigDecimal coinsPerSecond)
     {
         int seconds = CalculateIdleTime();
         string left = TimeUtils.getTime(seconds);
@@ -56,7 +56,7 @@ public class IdleIncomeDialogViewModel : AbstractViewModel
         view.time.text = left.Length > 7 ? left.Substring(0, left.Length - 3) : left;
         view.time.GetComponent<ContentSizeFitter>().SetLayoutHorizontal();
         // Income is the per-second rate multiplied by the idle seconds.
-        idleCoins = obj * seconds;
+        idleCoins = coinsPerSecond * seconds;
         view.coin.text = idleCoins.ToString();
         view.coin.GetComponent<ContentSizeFitter>().SetLayoutHorizontal();
         view.doubleCoin.text = (idleCoins * 2).ToString();

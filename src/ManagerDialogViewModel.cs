@@ -76,9 +76,9 @@ public class ManagerDialogViewModel : AbstractViewModel
         // Posting the type makes the list choose its pool; the list must already be subscribed.
         messenger.Post("msg.game.init.manager.dialog", model.DialogType);
 
-        IDisposable disposable = messenger.Subscribe<int>("msg.game.employ.manager",  ( arg) =>
+        IDisposable disposable = messenger.Subscribe<int>("msg.game.employ.manager",  ( type) =>
         {
-            EmployManager((int)arg);
+            EmployManager((int)type);
         });
 
         subscribeLists.Add(disposable);

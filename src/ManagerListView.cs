@@ -34,8 +34,8 @@ public class ManagerListView : ClassicSRIA<ManagerViewHolder>
         {
             // Loaded only when no prefab was assigned; a missing resource at this path fails on
             // the next line.
-            GameObject tempInstance = Resources.Load<GameObject>("Dialog/ManagerDialog/ManagerDialogItem");
-            prefab = tempInstance.GetComponent<RectTransform>();           
+            GameObject itemPrefab = Resources.Load<GameObject>("Dialog/ManagerDialog/ManagerDialogItem");
+            prefab = itemPrefab.GetComponent<RectTransform>();           
         }
     }
 
@@ -70,12 +70,12 @@ public class ManagerListView : ClassicSRIA<ManagerViewHolder>
 
         // The fire and add messages both mean one manager was appended to the idle list, so both
         // share AddItem.
-        IDisposable disposable = messenger.Subscribe<int>("msg.game.fire.manager", AddItem);
+        IDisposable fireSubscription = messenger.Subscribe<int>("msg.game.fire.manager", AddItem);
 
-        IDisposable add = messenger.Subscribe<int>("msg.game.add.manager", AddItem);
+        IDisposable addSubscription = messenger.Subscribe<int>("msg.game.add.manager", AddItem);
 
-        subscribeLists.Add(disposable);
-        subscribeLists.Add(add);
+        subscribeLists.Add(fireSubscription);
+        subscribeLists.Add(addSubscription);
 
         // A type of -1 means the lift, -2 the warehouse, and any other value is a mine floor
         // number.

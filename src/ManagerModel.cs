@@ -36,10 +36,10 @@ public class ManagerModel
     }
 
     public void AddTimer(int type,CountDownTimer timer) {
-        CountDownTimer temp;
-        if (timers.TryGetValue(type ,out temp))
+        CountDownTimer previousTimer;
+        if (timers.TryGetValue(type ,out previousTimer))
         {
-            temp.Cancel();
+            previousTimer.Cancel();
             timers[type] = timer;
         }
         else {

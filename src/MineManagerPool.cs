@@ -30,11 +30,11 @@ public class MineManagerPool : BaseManagersPool
         {
             return;
         }
-        ManagerData defaultManager = FindCurManager(floor);
-        if (defaultManager != null)
+        ManagerData curItem = FindCurManager(floor);
+        if (curItem != null)
         {
-            defaultManager.isUsing = false;
-            noWorkList.Add(defaultManager);
+            curItem.isUsing = false;
+            noWorkList.Add(curItem);
         }
         chooseItem.isUsing = true;
         chooseItem.floor = floor;

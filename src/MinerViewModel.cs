@@ -55,26 +55,26 @@ public class MinerViewModel : AbstractViewModel
         gameObject.GetComponent<Button>().onClick.AddListener(OnMinerClick);
     }
 
-    private void Accelerate(IntAndFloat obj)
+    private void Accelerate(IntAndFloat msg)
     {
-        if (obj.Data1 != floor)
+        if (msg.Data1 != floor)
             return;
         // Stored so tweens created later start at the same time scale.
-        velocity = obj.Data2;
-        SetAnimatorSpeed(obj.Data2);
-        animator.speed = obj.Data2 * ANIMATOR_DEFAULT_SPEED;
+        velocity = msg.Data2;
+        SetAnimatorSpeed(msg.Data2);
+        animator.speed = msg.Data2 * ANIMATOR_DEFAULT_SPEED;
     }
 
-    private void SetAnimatorSpeed(float obj)
+    private void SetAnimatorSpeed(float timeScale)
     {
         if (tweenGo != null)
-            tweenGo.timeScale = obj;
+            tweenGo.timeScale = timeScale;
         if (tweenBack != null)
-            tweenBack.timeScale = obj;
+            tweenBack.timeScale = timeScale;
         if (tweenDig != null)
-            tweenDig.timeScale = obj;
+            tweenDig.timeScale = timeScale;
         if (tweenCohesion != null)
-            tweenCohesion.timeScale = obj;
+            tweenCohesion.timeScale = timeScale;
         animator.speed = velocity*1.5f;
     }
 

@@ -396,11 +396,11 @@ public class NoviceGuidanceViewModel : MonoBehaviour
 
 
     //增加管理者
-    private void AddManager(int obj)
+    private void AddManager(int managerType)
     {
         // Message values map to managers as -2 car, -1 elevator, 1 corridor; any other value is
         // ignored.
-        switch (obj)
+        switch (managerType)
         {
             case -2:
             {
@@ -501,9 +501,9 @@ public class NoviceGuidanceViewModel : MonoBehaviour
     /// Destroying an arrow counts that manager as hired; repeated messages for the same kind would
     /// each increase passCount.
     /// </summary>
-    private  void CancelGuideTo(int modelName)
+    private  void CancelGuideTo(int dialogType)
     {
-        switch (modelName)
+        switch (dialogType)
         {
             case -2:
             {
@@ -527,12 +527,12 @@ public class NoviceGuidanceViewModel : MonoBehaviour
     }
 
     private bool FirstHideGuideTo = true;
-    private void HideGuideTo(int modelName)
+    private void HideGuideTo(int dialogType)
     {
         // After the three managers are counted, later hide messages are ignored entirely.
         if (FirstHideGuideTo)
         {
-            switch (modelName)
+            switch (dialogType)
             { 
                 case -2:
                 {
@@ -877,9 +877,9 @@ public class NoviceGuidanceViewModel : MonoBehaviour
     private  void SetUIPosition(GameObject m_3dObject, RectTransform uiObject )
     {
         //将m_3dObject的世界坐标转换为屏幕坐标
-        Vector2 temp = RectTransformUtility.WorldToScreenPoint(Camera.main, m_3dObject.transform.position);
+        Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint(Camera.main, m_3dObject.transform.position);
         // If the point cannot be mapped, the copy keeps the position it was instantiated with.
-        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(uiObject.parent.GetComponent<RectTransform>(), temp, null, out var localpoint))
+        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(uiObject.parent.GetComponent<RectTransform>(), screenPoint, null, out var localpoint))
         {
             uiObject.anchoredPosition = localpoint;
         

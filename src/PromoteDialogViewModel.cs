@@ -36,31 +36,31 @@ public class PromoteDialogViewModel : AbstractViewModel
 
     protected override void Setup()
     {
-        IDisposable subscribe1 = messenger.Subscribe<string>("msg.ad.success", ADSuccessCallback);
+        IDisposable adSuccessSubscription = messenger.Subscribe<string>("msg.ad.success", ADSuccessCallback);
 
-        IDisposable subscribe2 = messenger.Subscribe<string>("msg.ad.failure", ADFailiureCallback);
+        IDisposable adFailureSubscription = messenger.Subscribe<string>("msg.ad.failure", ADFailiureCallback);
 
-        IDisposable subscribe3 = messenger.Subscribe<float>("msg.progress.send.speed", ShowProgress);
+        IDisposable progressSubscription = messenger.Subscribe<float>("msg.progress.send.speed", ShowProgress);
 
-        subscribeLists.Add(subscribe1);
-        subscribeLists.Add(subscribe2);
-        subscribeLists.Add(subscribe3);
+        subscribeLists.Add(adSuccessSubscription);
+        subscribeLists.Add(adFailureSubscription);
+        subscribeLists.Add(progressSubscription);
 
         view = gameObject.GetComponent<PromoteDialogView>();
 
         view.showVedio.onClick.AddListener(ShowVedio);
     }
 
-    private void ADFailiureCallback(string obj)
+    private void ADFailiureCallback(string eventId)
     {
         DialogFactory.Instance.ShowToast("广告展示失败！", 1.5f);
     }
 
-    private void ADSuccessCallback(string obj)
+    private void ADSuccessCallback(string eventId)
     {
         // The success message is shared by all ads, so the tag check stops other videos from
         // granting time.
-        if (obj.Equals(PROMOTE))
+        if (eventId.Equals(PROMOTE))
         {
             messenger.Post("msg.start.countdown");
             //增加4个小时
@@ -82,18 +82,18 @@ public class PromoteDialogViewModel : AbstractViewModel
         }
     }
     /// <summary>
-    /// obj is the remaining time in seconds; zero hides the time text.
+    /// remainingSeconds is the remaining time in seconds; zero hides the time text.
     /// </summary>
-    private void ShowProgress(float obj)
+    private void ShowProgress(float remainingSeconds)
     {
-        Debug.Log("max:" + PlayerPrefs.GetFloat("msg.game.promote.maxtime") + "    obj:" + obj);
-        view.time.gameObject.SetActive(obj != 0);
+        Debug.Log("max:" + PlayerPrefs.GetFloat("msg.game.promote.maxtime") + "    obj:" + remainingSeconds);
+        view.time.gameObject.SetActive(remainingSeconds != 0);
         if (view.progress != null && view.progress.IsActive())
         {
             // Fill is the elapsed fraction; for example a max of 14400 and 3600 remaining gives
             // 0.75.
-            view.progress.fillAmount = (PlayerPrefs.GetFloat("msg.game.promote.maxtime") - obj) / PlayerPrefs.GetFloat("msg.game.promote.maxtime");
-            view.time.text = TimeUtils.getTime((int)obj);
+            view.progress.fillAmount = (PlayerPrefs.GetFloat("msg.game.promote.maxtime") - remainingSeconds) / PlayerPrefs.GetFloat("msg.game.promote.maxtime");
+            view.time.text = TimeUtils.getTime((int)remainingSeconds);
         }
     }
 

@@ -8,7 +8,7 @@ using BFF;
 /// </summary>
 public class SoundController : MonoBehaviour
 {
-    private Transform[] grandFa;
+    private Transform[] childTransforms;
     private AudioSource music;
     private AudioClip clickSound;
     private bool soundStatus;
@@ -28,8 +28,8 @@ public class SoundController : MonoBehaviour
 
         music = gameObject.AddComponent<AudioSource>();
         music.clip = clickSound;
-        grandFa = GetComponentsInChildren<Transform>();
-        foreach (var item in grandFa)
+        childTransforms = GetComponentsInChildren<Transform>();
+        foreach (var item in childTransforms)
         {
             if (item.GetComponent<Button>())
             {

@@ -9,7 +9,7 @@ public class ThreadSaveData {
 
     private static System.Timers.Timer timer;
 
-    public delegate void OnFinish(System.Object obj, ElapsedEventArgs a);
+    public delegate void OnFinish(System.Object sender, ElapsedEventArgs e);
     public static void loop(OnFinish onFinish, int duration = DURATION_FIVE)
 	    {
         if (PlayerPrefsUtil.GetBool(GamePlayerPrefsKey.NOVICE_COMPLETE))
@@ -20,7 +20,7 @@ public class ThreadSaveData {
             timer = new System.Timers.Timer(duration);
             timer.AutoReset = true;//设置为循环执行
 		    timer.Enabled = true;
-			timer.Elapsed += (obj, a) => mainThread.Post(state => onFinish(obj, a), null);
+			timer.Elapsed += (sender, e) => mainThread.Post(state => onFinish(sender, e), null);
 			timer.Start();
 		}
 	}

@@ -44,9 +44,9 @@ public class TimeUtils
         return str;
     }
 
-    public static double ConvertLongToDateTime(int d)
+    public static double ConvertLongToDateTime(int savedSeconds)
     {
-        return ConvertDataTimeToLong(DateTime.Now) - d;
+        return ConvertDataTimeToLong(DateTime.Now) - savedSeconds;
     }
 
     public static double ConvertDataTimeToLong(DateTime dt)

@@ -43,11 +43,11 @@ public class ToastController : MonoBehaviour
     /// <summary>
     /// 显示toast弹窗
     /// </summary>
-    /// <param name="str">显示文字</param>
+    /// <param name="toastText">显示文字</param>
     /// <param name="displayTime">展示时长</param>
-    public void ShowToast(string str, float displayTime)
+    public void ShowToast(string toastText, float displayTime)
     {
-        text.text = str;
+        text.text = toastText;
         showTime = displayTime;
         Open();
         StartCoroutine(DoClose());

@@ -37,21 +37,21 @@ public class TopTileViewModel : AbstractViewModel
     private BigDecimal elevatorIndleIncome = 0;
     private BigDecimal corridorIndleIncome = 0;
 
-    private void CaculateCorridorIndleIncome(BigDecimal obj)
+    private void CaculateCorridorIndleIncome(BigDecimal income)
     {
-        corridorIndleIncome = obj;
+        corridorIndleIncome = income;
         CaculateIndleIncome();
     }
 
-    private void CaculateCarIndleIncome(BigDecimal obj)
+    private void CaculateCarIndleIncome(BigDecimal income)
     {
-        carIndleIncome = obj;
+        carIndleIncome = income;
         CaculateIndleIncome();
     }
 
-    private void CaculateElevatorIndleIncome(BigDecimal obj)
+    private void CaculateElevatorIndleIncome(BigDecimal income)
     {
-        elevatorIndleIncome = obj;
+        elevatorIndleIncome = income;
         CaculateIndleIncome();
     }
 
@@ -59,11 +59,11 @@ public class TopTileViewModel : AbstractViewModel
     {
         // Idle income is the minimum of the three stage rates, so the slowest of cart, elevator
         // and corridors limits it; each rate starts at 0 until its message arrives.
-        BigDecimal tmp = ((carIndleIncome < elevatorIndleIncome) ? carIndleIncome : elevatorIndleIncome);
-        tmp = ((tmp < corridorIndleIncome) ? tmp : corridorIndleIncome);
+        BigDecimal minIncome = ((carIndleIncome < elevatorIndleIncome) ? carIndleIncome : elevatorIndleIncome);
+        minIncome = ((minIncome < corridorIndleIncome) ? minIncome : corridorIndleIncome);
         // The minimum is divided by 10 before display; for example stage rates 50, 30 and 80 give
         // 30 / 10 = 3 per second.
-        model.IdleCoins = tmp / 10;
+        model.IdleCoins = minIncome / 10;
         view.idleCoins.text = model.IdleCoins.ToString() + "/秒";
     }
 
@@ -108,9 +108,9 @@ public class TopTileViewModel : AbstractViewModel
     /// The model is updated first, then the label is redrawn from the model's total, not from the
     /// amount added.
     /// </summary>
-    private void AddSumCoins(BigDecimal obj)
+    private void AddSumCoins(BigDecimal coins)
     {
-        model.AddSumCoins(obj);
+        model.AddSumCoins(coins);
         view.coin.text = model.Coin.ToString();
     }
 

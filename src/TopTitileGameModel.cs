@@ -36,21 +36,21 @@ public class TopTitileGameModel
         messenger.Subscribe<BigDecimal>("msg.coincenter.coin.add", AddSumCoins);
     }
 
-    public void CaculateCorridorIndleIncome(BigDecimal obj)
+    public void CaculateCorridorIndleIncome(BigDecimal income)
     {
-        this.corridorIndleIncome = obj;
+        this.corridorIndleIncome = income;
         CaculateIndleIncome();
     }
 
-    public void CaculateCarIndleIncome(BigDecimal obj)
+    public void CaculateCarIndleIncome(BigDecimal income)
     {
-        this.carIndleIncome = obj;
+        this.carIndleIncome = income;
         CaculateIndleIncome();
     }
 
-    public void CaculateElevatorIndleIncome(BigDecimal obj)
+    public void CaculateElevatorIndleIncome(BigDecimal income)
     {
-        this.elevatorIndleIncome = obj;
+        this.elevatorIndleIncome = income;
         CaculateIndleIncome();
     }
 
@@ -60,9 +60,9 @@ public class TopTitileGameModel
     /// </summary>
     private void CaculateIndleIncome()
     {
-        BigDecimal bd = carIndleIncome < elevatorIndleIncome ? carIndleIncome : elevatorIndleIncome;
-        bd = bd < corridorIndleIncome ? bd : corridorIndleIncome;
-        model.IdleCoins = (bd / (BigDecimal)10);
+        BigDecimal minIncome = carIndleIncome < elevatorIndleIncome ? carIndleIncome : elevatorIndleIncome;
+        minIncome = minIncome < corridorIndleIncome ? minIncome : corridorIndleIncome;
+        model.IdleCoins = (minIncome / (BigDecimal)10);
         UpdateIdleIncome();
     }
 
@@ -96,9 +96,9 @@ public class TopTitileGameModel
         return Upgrade(needCoins);
     }
 
-    public void AddSumCoins(BigDecimal obj)
+    public void AddSumCoins(BigDecimal coins)
     {
-        model.AddSumCoins(obj);
+        model.AddSumCoins(coins);
         UpdateSumCoins();
         messenger.Post("msg.step.eleven");
     }

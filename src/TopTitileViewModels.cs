@@ -34,28 +34,28 @@ public class TopTitileViewModels : MonoBehaviour
     {
     }
 
-    private void UpdateIdleIncome(BigDecimal obj)
+    private void UpdateIdleIncome(BigDecimal idleIncome)
     {
-        view.idleCoins.text = obj + "/秒";
+        view.idleCoins.text = idleIncome + "/秒";
     }
 
     /// <summary>
     /// 更新超金币文本
     /// </summary>
-    /// <param name="obj"></param>
-    private void UpdateSuperCoins(long obj)
+    /// <param name="superCoins"></param>
+    private void UpdateSuperCoins(long superCoins)
     {
         // The super coin count is written to the field named cash.
-        view.cash.text = obj.ToString();
+        view.cash.text = superCoins.ToString();
     }
 
     /// <summary>
     /// 更新金币文本
     /// </summary>
-    /// <param name="obj"></param>
-    private void UpdateCoins(BigDecimal obj)
+    /// <param name="coins"></param>
+    private void UpdateCoins(BigDecimal coins)
     {
-        view.coin.text = obj.ToString();
+        view.coin.text = coins.ToString();
     }
 
     /// <summary>

@@ -37,13 +37,13 @@ public class TopTitleModel
         }
     }
 
-    public void AddSumCoins(BigDecimal bigDecimal) {
-        data.Coins = data.Coins + bigDecimal;
+    public void AddSumCoins(BigDecimal coins) {
+        data.Coins = data.Coins + coins;
     }
     public void AddCash(long cash) {
         data.SuperCash += cash;
     }
-    public void save(System.Object obj, System.Timers.ElapsedEventArgs a) {
+    public void save(System.Object sender, System.Timers.ElapsedEventArgs e) {
         XmlOperationUtil.GetInstance().WriteXML(data, typeof(TopTitleData));
     }
 }

@@ -215,7 +215,7 @@ public class SavedRuleTests : System.IDisposable
 
         car.Upgrade();
         Assert.Equal("72.88", car.CarData.YieldSpeed.ToString()); // 40·e^0.6
-        Assert.Equal(car.UpgradeCar(3), car.CarData.UpGradeNeedCoins);
+        Assert.Equal(car.GetUpgradeCost(3), car.CarData.UpGradeNeedCoins);
         Assert.Equal("729.3", car.CarData.UpGradeNeedCoins.ToString());
         // Grade 20 multiplies the base 40 by 2.5: 100·e^6.
         Assert.Equal("40342.88", CarModel.getCarEarningsSpeed(20).ToString());
