@@ -46,12 +46,12 @@ internal class CameraMovement : MonoBehaviour
     private void InitLowestPostY(IReadOnlyList<CorridorData> datas)
     {
         // Example: with 5 corridors, LowestPosY drops by 13.
-        LowestPosY -= 2.6f * datas.Count;
+        LowestPosY -= CorridorsFactory.CORRIDORS_HEIGHT * datas.Count;
     }
 
     private void ChangeLowestPosY(CorridorData msg)
     {
-        LowestPosY -= 2.6f;
+        LowestPosY -= CorridorsFactory.CORRIDORS_HEIGHT;
     }
 
     private void DisableHandleMouseEvent()

@@ -176,7 +176,7 @@ public class CarGameModel
     {
         // Floor -2 identifies the cart in the shared manager and message system, apart from
         // corridor floors that start at 1.
-        messenger.Post("msg.manager.change.ui", new IntAndManagerData(-2, managerModel.CurManager(-2)));
+        messenger.Post("msg.manager.change.ui", new IntAndManagerData(GameModel.TYPE_CAR, managerModel.CurManager(GameModel.TYPE_CAR)));
         UpdateManagerData();
     }
 
@@ -185,7 +185,7 @@ public class CarGameModel
     /// </summary>
     public void StartSkill()
     {
-        managerModel.ChangeSkillTime(-2);
+        managerModel.ChangeSkillTime(GameModel.TYPE_CAR);
         UpdateManagerData();
     }
 
@@ -196,11 +196,11 @@ public class CarGameModel
     {
         // Status codes: 0 no manager; 1 or 2 skill ready; 3 or 4 skill active; 5 or 6 cooling
         // down. The even codes are for skillType 1 (speed), the odd ones for the cost cut.
-        ManagerData data = managerModel.CurManager(-2);
+        ManagerData data = managerModel.CurManager(GameModel.TYPE_CAR);
         IntAndInt msg;
         if (data == null)
         {
-            msg = new IntAndInt(-2, 0);
+            msg = new IntAndInt(GameModel.TYPE_CAR, BaseManagerViewModel.MANAGER_NO);
             ChangeHaveManager(false);
             Accelerate(1f);
             Discount(0f);
@@ -212,15 +212,15 @@ public class CarGameModel
             // discount otherwise, and the other is reset.
             if (DateTime.Now < data.accelerateEndTime)
             {
-                if (data.skillType == 1)
+                if (data.skillType == ManagerData.SKILL_ACCELERATE)
                 {
-                    msg = new IntAndInt(-2, 4);
+                    msg = new IntAndInt(GameModel.TYPE_CAR, BaseManagerViewModel.MANAGER_ACCELERATE_ACTIVE);
                     Discount(0f);
                     Accelerate(data.multiplySpeed);
                 }
                 else
                 {
-                    msg = new IntAndInt(-2, 3);
+                    msg = new IntAndInt(GameModel.TYPE_CAR, BaseManagerViewModel.MANAGER_DISCOUNT_ACTIVE);
                     Discount(data.reduceCostPercent);
                     Accelerate(1);
                 }
@@ -229,7 +229,7 @@ public class CarGameModel
                 int remain = (int) Math.Ceiling((data.accelerateEndTime - DateTime.Now).TotalSeconds);
                 // When the timer ends it calls this method again, which moves the state on from
                 // active to cooling to ready.
-                managerModel.AddTimer(-2, new CountDownTimer(-2, remain, UpdateCountDown, UpdateManagerData));
+                managerModel.AddTimer(GameModel.TYPE_CAR, new CountDownTimer(GameModel.TYPE_CAR, remain, UpdateCountDown, UpdateManagerData));
             }
             else
             {
@@ -237,26 +237,26 @@ public class CarGameModel
                 Accelerate(1f);
                 if (DateTime.Now < data.coolingEndTime)
                 {
-                    if (data.skillType == 1)
+                    if (data.skillType == ManagerData.SKILL_ACCELERATE)
                     {
-                        msg = new IntAndInt(-2, 6);
+                        msg = new IntAndInt(GameModel.TYPE_CAR, BaseManagerViewModel.MANAGER_ACCELERATE_COOLING);
                     }
                     else
                     {
-                        msg = new IntAndInt(-2, 5);
+                        msg = new IntAndInt(GameModel.TYPE_CAR, BaseManagerViewModel.MANAGER_DISCOUNT_COOLING);
                     }
                     int remain = (int) Math.Ceiling((data.coolingEndTime - DateTime.Now).TotalSeconds);
-                    managerModel.AddTimer(-2, new CountDownTimer(-2, remain, UpdateCountDown, UpdateManagerData));
+                    managerModel.AddTimer(GameModel.TYPE_CAR, new CountDownTimer(GameModel.TYPE_CAR, remain, UpdateCountDown, UpdateManagerData));
                 }
                 else
                 {
-                    if (data.skillType == 1)
+                    if (data.skillType == ManagerData.SKILL_ACCELERATE)
                     {
-                        msg = new IntAndInt(-2, 2);
+                        msg = new IntAndInt(GameModel.TYPE_CAR, BaseManagerViewModel.MANAGER_ACCELERATE_NORMAL);
                     }
                     else
                     {
-                        msg = new IntAndInt(-2, 1);
+                        msg = new IntAndInt(GameModel.TYPE_CAR, BaseManagerViewModel.MANAGER_DISCOUNT_NORMAL);
                     }
                 }
             }

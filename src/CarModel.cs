@@ -26,7 +26,7 @@ public class CarModel
         UpdateSpeedCash(false, carData.Grade);
 
         //每5秒调用一次保存数据
-        ThreadSaveData.loop(Save, 5000);
+        ThreadSaveData.loop(Save, ThreadSaveData.DURATION_FIVE);
     }
 
     public void LoadCoins(BigDecimal coins)

@@ -86,10 +86,10 @@ public class CarViewModel : MonoBehaviour
         messenger.Subscribe("msg.start.countdown", StartCountdown);
         // The suffix -2 is the channel id shared by the car's manager, accelerate and discount
         // messages.
-        messenger.Subscribe<bool>("msg.corridors.miner.haveManager" + (-2), IsHaveManager);
+        messenger.Subscribe<bool>("msg.corridors.miner.haveManager" + (int)ManagerType.CAR_TYPE, IsHaveManager);
         //矿车加速
-        messenger.Subscribe<float>("msg.manager.accelerate" + (-2), SkillAccelerate);
-        messenger.Subscribe<float>("msg.manager.discount" + (-2), SkillDiscount);
+        messenger.Subscribe<float>("msg.manager.accelerate" + (int)ManagerType.CAR_TYPE, SkillAccelerate);
+        messenger.Subscribe<float>("msg.manager.discount" + (int)ManagerType.CAR_TYPE, SkillDiscount);
         Init();
         // The cycle starts at once: a first leg to the loading point, then a request for coins.
         MoveFirst();
@@ -215,7 +215,7 @@ public class CarViewModel : MonoBehaviour
         {
             // The tween is created once and kept (no auto-kill) so it can be restarted each trip;
             // it ends at X = 5 over 2.6 s before time scaling.
-            moveSecond = car.transform.DOLocalMoveX(endPositionX, 2.6f).OnComplete(Correct);
+            moveSecond = car.transform.DOLocalMoveX(endPositionX, GameModel.CAR_MOVE_SECOND_TIME).OnComplete(Correct);
             moveSecond.SetAutoKill(false);
         }
         else
@@ -230,7 +230,7 @@ public class CarViewModel : MonoBehaviour
         //计算双倍矿工收益
         var timeState = PlayerPrefs.GetInt("msg.game.promote.doubleincome.state");
         // State 2 means the double-income bonus is active, so the delivered load is doubled.
-        if (timeState == 2)
+        if (timeState == (int)promoteState.IsLooking)
         {
             messenger.Post("msg.coincenter.coin.add", carModel.CarData.CarLoadCapacity * 2);
         }
@@ -257,7 +257,7 @@ public class CarViewModel : MonoBehaviour
         carButton.enabled = false;
         if (moveFirst == null)
         {
-            moveFirst = car.transform.DOLocalMoveX(firstEndPositionX, 1.300f).OnComplete(RequestObtainCoins);
+            moveFirst = car.transform.DOLocalMoveX(firstEndPositionX, GameModel.CAR_MOVE_FIRST_TIME).OnComplete(RequestObtainCoins);
             moveFirst.SetAutoKill(false);
         }
         else
@@ -295,7 +295,7 @@ public class CarViewModel : MonoBehaviour
     {
         // Fill time is 2 s times load divided by capacity. Example: a half-full load takes 1 s,
         // shortened further by accelerate.
-        var t = carView.progress.DOFillAmount(1, (float)(load / carModel.CarData.CarCapacity * 2));
+        var t = carView.progress.DOFillAmount(1, (float)(load / carModel.CarData.CarCapacity * duration));
         t.timeScale = accelerate;
         t.OnComplete(SendReduceCoins);
     }

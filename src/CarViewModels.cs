@@ -90,14 +90,14 @@ public class CarViewModels : MonoBehaviour
 
     private void RequestUpgrade()
     {
-        messenger.Post<int>("msg.request.upgrade", -2);
+        messenger.Post<int>("msg.request.upgrade", GameModel.TYPE_CAR);
     }
 
     private void MoveFirst()
     {
         // Each call creates a new tween and overwrites moveFirst. ResetCarCoinsDown completes
         // whichever one is current.
-        moveFirst = carView.Car.transform.DOLocalMoveX(firstEndPositionX, 1.3f);
+        moveFirst = carView.Car.transform.DOLocalMoveX(firstEndPositionX, GameModel.CAR_MOVE_FIRST_TIME);
         moveFirst.timeScale = accelerate;
         // When the first leg ends, only the guide message is posted. The second leg waits until
         // the loading progress bar fills.
@@ -111,7 +111,7 @@ public class CarViewModels : MonoBehaviour
 
     private void MoveSecond()
     {
-        moveSecond = carView.Car.transform.DOLocalMoveX(secondEndPositionX, 2.6f);
+        moveSecond = carView.Car.transform.DOLocalMoveX(secondEndPositionX, GameModel.CAR_MOVE_SECOND_TIME);
         moveSecond.timeScale = accelerate;
         moveSecond.OnComplete(ResetCar);
     }

@@ -45,7 +45,7 @@ public class CorridorBottomViewModel : AbstractViewModel
         Vector3 p = transform.localPosition;
         // Each corridor is 2.6 units tall, so the panel moves down one corridor height per
         // purchase.
-        p.y -= 2.6f;
+        p.y -= CorridorsFactory.CORRIDORS_HEIGHT;
         transform.localPosition = p;
     }
 
@@ -54,7 +54,7 @@ public class CorridorBottomViewModel : AbstractViewModel
         Vector3 p = transform.localPosition;
         // Places the panel below all existing corridors at start, e.g. 3 corridors move it 7.8
         // down.
-        p.y -= 2.6f * datas.Count;
+        p.y -= CorridorsFactory.CORRIDORS_HEIGHT * datas.Count;
         transform.localPosition = p;
     }
 

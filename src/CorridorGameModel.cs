@@ -54,7 +54,7 @@ public class CorridorGameModel:ICorridorGameModel
 		ManagerData data = managerModel.CurManager (floor);
 		IntAndInt msg;
 		if (data == null) {
-			msg = new IntAndInt (floor, 0);
+			msg = new IntAndInt (floor, BaseManagerViewModel.MANAGER_NO);
 			// The have-manager flag is set before Accelerate, because miner velocity changes are
 			// ignored on floors without a manager.
 			ChangeManager (floor, false);
@@ -63,12 +63,12 @@ public class CorridorGameModel:ICorridorGameModel
 		} else {
 			ChangeManager (floor, true);
 			if (DateTime.Now < data.accelerateEndTime) {
-				if (data.skillType == 1) {
-					msg = new IntAndInt (floor, 4);
+				if (data.skillType == ManagerData.SKILL_ACCELERATE) {
+					msg = new IntAndInt (floor, BaseManagerViewModel.MANAGER_ACCELERATE_ACTIVE);
 					Discount (new IntAndFloat (floor, 0f));
 					Accelerate (new IntAndFloat (floor, data.multiplySpeed));
 				} else {
-					msg = new IntAndInt (floor, 3);
+					msg = new IntAndInt (floor, BaseManagerViewModel.MANAGER_DISCOUNT_ACTIVE);
 					Discount (new IntAndFloat (floor, data.reduceCostPercent));
 					Accelerate (new IntAndFloat (floor, 1));
 				}
@@ -80,20 +80,20 @@ public class CorridorGameModel:ICorridorGameModel
 				Discount (new IntAndFloat (floor, 0f));
 				Accelerate (new IntAndFloat (floor, 1f));
 				if (DateTime.Now < data.coolingEndTime) {
-					if (data.skillType == 1) {
-						msg = new IntAndInt (floor, 6);
+					if (data.skillType == ManagerData.SKILL_ACCELERATE) {
+						msg = new IntAndInt (floor, BaseManagerViewModel.MANAGER_ACCELERATE_COOLING);
 					} else {
-						msg = new IntAndInt (floor, 5);
+						msg = new IntAndInt (floor, BaseManagerViewModel.MANAGER_DISCOUNT_COOLING);
 					}
 					int remain = (int)Math.Ceiling ((data.coolingEndTime - DateTime.Now).TotalSeconds);
 					managerModel.AddTimer (floor, new CountDownTimer (floor, remain, UpdateCountDown, () => {
 						UpdateManagerData (floor);
 					}));
 				} else {
-					if (data.skillType == 1) {
-						msg = new IntAndInt (floor, 2);
+					if (data.skillType == ManagerData.SKILL_ACCELERATE) {
+						msg = new IntAndInt (floor, BaseManagerViewModel.MANAGER_ACCELERATE_NORMAL);
 					} else {
-						msg = new IntAndInt (floor, 1);
+						msg = new IntAndInt (floor, BaseManagerViewModel.MANAGER_DISCOUNT_NORMAL);
 					}
 				}
 			}

@@ -112,7 +112,7 @@ public class CorridorModel
 		} else {
 			curFloor = datas.Count;
 		}
-	    ThreadSaveData.loop(Save, 5000);
+	    ThreadSaveData.loop(Save, ThreadSaveData.DURATION_FIVE);
 	}
 
 	public void Save(object sender, ElapsedEventArgs e) {

@@ -106,7 +106,7 @@ public class ElevatorGameModel
         collectCoins = coins;
         // Load time is 2 seconds for a full load, scaled by the share of capacity and divided by
         // the speed. Example: 50 coins into capacity 100 at speed 2 gives 0.5 seconds.
-        float time = (float)(float)((coins / elevatorModel.ElevatorData.ElevatorCapacity) * (BigDecimal)2f / (BigDecimal)elevatorAccelerate);
+        float time = (float)(float)((coins / elevatorModel.ElevatorData.ElevatorCapacity) * (BigDecimal)ElevatorModel.LOAD_TOTAL_TIME / (BigDecimal)elevatorAccelerate);
         messenger.Post("msg.elevator.progress.load.time", time);
         return time;
     }
@@ -174,7 +174,7 @@ public class ElevatorGameModel
         if (mgrData == null)
         {
             //没有电梯管理员
-            status = new IntAndInt(GameModel.TYPE_ELEVATOR, 0);
+            status = new IntAndInt(GameModel.TYPE_ELEVATOR, BaseManagerViewModel.MANAGER_NO);
             ChangeHaveManager(false);
             // Speed and discount are reset so an old skill does not outlast a fired manager.
             Accelerate(1);
@@ -185,17 +185,17 @@ public class ElevatorGameModel
             ChangeHaveManager(true);
             if (DateTime.Now < mgrData.accelerateEndTime)
             {
-                if (mgrData.skillType == 1)
+                if (mgrData.skillType == ManagerData.SKILL_ACCELERATE)
                 {
                     //加速持续中
-                    status = new IntAndInt(GameModel.TYPE_ELEVATOR, 4);
+                    status = new IntAndInt(GameModel.TYPE_ELEVATOR, BaseManagerViewModel.MANAGER_ACCELERATE_ACTIVE);
                     Discount(0);
                     Accelerate(mgrData.multiplySpeed);
                 }
                 else
                 {
                     //减价持续中
-                    status = new IntAndInt(GameModel.TYPE_ELEVATOR, 3);
+                    status = new IntAndInt(GameModel.TYPE_ELEVATOR, BaseManagerViewModel.MANAGER_DISCOUNT_ACTIVE);
                     Discount(mgrData.reduceCostPercent);
                     Accelerate(1);
                 }
@@ -213,10 +213,10 @@ public class ElevatorGameModel
                 if (DateTime.Now < mgrData.coolingEndTime)
                 {
                     //技能冷却中
-                    if (mgrData.skillType == 1)
-                        status = new IntAndInt(GameModel.TYPE_ELEVATOR, 6);
+                    if (mgrData.skillType == ManagerData.SKILL_ACCELERATE)
+                        status = new IntAndInt(GameModel.TYPE_ELEVATOR, BaseManagerViewModel.MANAGER_ACCELERATE_COOLING);
                     else
-                        status = new IntAndInt(GameModel.TYPE_ELEVATOR, 5);
+                        status = new IntAndInt(GameModel.TYPE_ELEVATOR, BaseManagerViewModel.MANAGER_DISCOUNT_COOLING);
 
                     var remainSeconds = (int)Math.Ceiling((mgrData.coolingEndTime - DateTime.Now).TotalSeconds);
                     managerModel.AddTimer(GameModel.TYPE_ELEVATOR, new CountDownTimer(GameModel.TYPE_ELEVATOR, remainSeconds, UpdateCountDown, UpdateManagerData));
@@ -225,10 +225,10 @@ public class ElevatorGameModel
                 else
                 {
                     //雇佣状态
-                    if (mgrData.skillType == 1)
-                        status = new IntAndInt(GameModel.TYPE_ELEVATOR, 2);
+                    if (mgrData.skillType == ManagerData.SKILL_ACCELERATE)
+                        status = new IntAndInt(GameModel.TYPE_ELEVATOR, BaseManagerViewModel.MANAGER_ACCELERATE_NORMAL);
                     else
-                        status = new IntAndInt(GameModel.TYPE_ELEVATOR, 1);
+                        status = new IntAndInt(GameModel.TYPE_ELEVATOR, BaseManagerViewModel.MANAGER_DISCOUNT_NORMAL);
 
 
                 }

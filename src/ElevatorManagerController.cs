@@ -7,6 +7,6 @@ public class ElevatorManagerController : MonoBehaviour
 {
     void Awake() {
         ManagerViewModel viewModel = gameObject.AddComponent<ManagerViewModel>();
-        viewModel.SetType(-1);
+        viewModel.SetType(ManagerModel.MANAGER_TYPE_ELEVATOR);
     }
 }

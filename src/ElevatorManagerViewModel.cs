@@ -25,10 +25,10 @@ public class ElevatorManagerViewModel : BaseManagerViewModel {
 
         // Hiring or firing re-evaluates the animator and posts the new skill values.
         messenger.Subscribe(
-            "msg.game.employ.manager" + (-1), ChangeManagerStatus
+            "msg.game.employ.manager" + ManagerModel.MANAGER_TYPE_ELEVATOR, ChangeManagerStatus
         );
         messenger.Subscribe(
-            "msg.game.fire.manager" + (-1), ChangeManagerStatus
+            "msg.game.fire.manager" + ManagerModel.MANAGER_TYPE_ELEVATOR, ChangeManagerStatus
         );
     }
 
@@ -38,7 +38,7 @@ public class ElevatorManagerViewModel : BaseManagerViewModel {
 
     private void ShowDialog() {
         messenger.Post("msg.guid.add.elevator.manager");
-        DialogFactory.Instance.ShowDialog("MANAGER_DIALOG", -1);
+        DialogFactory.Instance.ShowDialog("MANAGER_DIALOG", DialogFactory.DIALOG_TYPE_ELEVATOR);
     }
 
     private void StartSkill() {
@@ -74,12 +74,12 @@ public class ElevatorManagerViewModel : BaseManagerViewModel {
             SetStatus(STATUS_EMPLY);
             // Neutral values: an accelerate of 1 keeps normal speed, and a discount of 0 means no
             // discount.
-            messenger.Post<float>("msg.manager.accelerate" + (-1), 1f);
-            messenger.Post<float>("msg.manager.discount" + (-1), 0f);
-            messenger.Post<bool>("msg.corridors.miner.haveManager" + (-1), false);
+            messenger.Post<float>("msg.manager.accelerate" + ManagerModel.MANAGER_TYPE_ELEVATOR, 1f);
+            messenger.Post<float>("msg.manager.discount" + ManagerModel.MANAGER_TYPE_ELEVATOR, 0f);
+            messenger.Post<bool>("msg.corridors.miner.haveManager" + ManagerModel.MANAGER_TYPE_ELEVATOR, false);
             return;
         }
-        messenger.Post<bool>("msg.corridors.miner.haveManager" + (-1), true);
+        messenger.Post<bool>("msg.corridors.miner.haveManager" + ManagerModel.MANAGER_TYPE_ELEVATOR, true);
         if (DateTime.Now < manager.accelerateEndTime) {
             // The active pose is the stand id offset by the level step, e.g. MAN_STAND 18 +
             // PRIMARY_LEVEL 6 = 24.
@@ -88,14 +88,14 @@ public class ElevatorManagerViewModel : BaseManagerViewModel {
             view.countDownContent.SetActive(true);
             // skillType 1 is the accelerate skill; any other value is treated as the discount
             // skill.
-            if (manager.skillType == 1) {
-                view.skillImage.sprite = view.sprites[1];
-                messenger.Post<float>("msg.manager.discount" + (-1), 0f);
-                messenger.Post<float>("msg.manager.accelerate" + (-1), manager.multiplySpeed);
+            if (manager.skillType == ManagerData.SKILL_ACCELERATE) {
+                view.skillImage.sprite = view.sprites[(int)SpriteSign.CAR_ACCELERATE];
+                messenger.Post<float>("msg.manager.discount" + ManagerModel.MANAGER_TYPE_ELEVATOR, 0f);
+                messenger.Post<float>("msg.manager.accelerate" + ManagerModel.MANAGER_TYPE_ELEVATOR, manager.multiplySpeed);
             } else {
-                view.skillImage.sprite = view.sprites[4];
-                messenger.Post<float>("msg.manager.accelerate" + (-1), 1f);
-                messenger.Post<float>("msg.manager.discount" + (-1), manager.reduceCostPercent);
+                view.skillImage.sprite = view.sprites[(int)SpriteSign.CAR_DISCONUT];
+                messenger.Post<float>("msg.manager.accelerate" + ManagerModel.MANAGER_TYPE_ELEVATOR, 1f);
+                messenger.Post<float>("msg.manager.discount" + ManagerModel.MANAGER_TYPE_ELEVATOR, manager.reduceCostPercent);
             }
             // Rounded up so a partial second still ticks, e.g. 4.2 s left gives 5 ticks.
             int times = (int)Math.Ceiling((manager.accelerateEndTime - DateTime.Now).TotalSeconds);
@@ -107,16 +107,16 @@ public class ElevatorManagerViewModel : BaseManagerViewModel {
             countDownTimer = new CountDownTimer(1, times, OnTick, UpdateView);
         } else {
            
-            messenger.Post<float>("msg.manager.accelerate" + (-1), 1f);
-            messenger.Post<float>("msg.manager.discount" + (-1), 0f);
+            messenger.Post<float>("msg.manager.accelerate" + ManagerModel.MANAGER_TYPE_ELEVATOR, 1f);
+            messenger.Post<float>("msg.manager.discount" + ManagerModel.MANAGER_TYPE_ELEVATOR, 0f);
             if (DateTime.Now < manager.coolingEndTime) {
                 SetStatus(curOriginalStand);
                 view.skillBtn.gameObject.SetActive(false);
                 view.countDownContent.SetActive(true);
-                if (manager.skillType == 1) {
-                    view.skillImage.sprite = view.sprites[2];
+                if (manager.skillType == ManagerData.SKILL_ACCELERATE) {
+                    view.skillImage.sprite = view.sprites[(int)SpriteSign.ACCELERATE_SKILLED];
                 } else {
-                    view.skillImage.sprite = view.sprites[5];
+                    view.skillImage.sprite = view.sprites[(int)SpriteSign.DISCONT_SKILLED];
                 }
                 int times = (int)Math.Ceiling((manager.coolingEndTime - DateTime.Now).TotalSeconds);
                 if(countDownTimer != null) {
@@ -127,10 +127,10 @@ public class ElevatorManagerViewModel : BaseManagerViewModel {
                 SetStatus(curOriginalStand);
                 view.skillBtn.gameObject.SetActive(true);
                 view.countDownContent.SetActive(false);
-                if (manager.skillType == 1) {
-                    view.skillBtn.image.sprite = view.sprites[0];
+                if (manager.skillType == ManagerData.SKILL_ACCELERATE) {
+                    view.skillBtn.image.sprite = view.sprites[(int)SpriteSign.ACCELERATE_SKILL];
                 } else {
-                    view.skillBtn.image.sprite = view.sprites[3];
+                    view.skillBtn.image.sprite = view.sprites[(int)SpriteSign.DISCONT_SKILL];
                 }
             }
         }

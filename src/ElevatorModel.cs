@@ -29,7 +29,7 @@ public class ElevatorModel
         // Sets the cash reward step and progress for the loaded grade without awarding anything.
         UpdateSpeedCash(false, elevatorData.Grade);
         // Saves every 5000 ms; Save matches the timer event signature.
-        ThreadSaveData.loop(Save, 5000);
+        ThreadSaveData.loop(Save, ThreadSaveData.DURATION_FIVE);
     }
 
     //装钱

@@ -45,15 +45,15 @@ public class ElevatorViewModel : MonoBehaviour
         Context context = gameObject.GetContext();
         elevatorModel = context.Get<ElevatorModel>();
         messenger = context.Get<Messenger>();
-        // The "+ (-1)" suffix on the manager topics selects the elevator's channel; the manager
+        // The MANAGER_TYPE_ELEVATOR suffix on the manager topics selects the elevator's channel; the manager
         // view model posts on the same keys.
         messenger.Subscribe<IReadOnlyList<CorridorData>>("msg.corridors.init.view", InitMineCount);
         messenger.Subscribe<CorridorData>("msg.corridors.add.corridor", AddMine);
         messenger.Subscribe<BigDecimal>("msg.corridors.repoense.msg.collect", CollectCoins);
         messenger.Subscribe<bool>("msg.coincenter.respone.elevator.result", Result);
-        messenger.Subscribe<bool>("msg.corridors.miner.haveManager" + (-1), IsHaveManager);
-        messenger.Subscribe<float>("msg.manager.accelerate" + (-1), SkillAccelerate);
-        messenger.Subscribe<float>("msg.manager.discount" + (-1), SkillDiscount);
+        messenger.Subscribe<bool>("msg.corridors.miner.haveManager" + ManagerModel.MANAGER_TYPE_ELEVATOR, IsHaveManager);
+        messenger.Subscribe<float>("msg.manager.accelerate" + ManagerModel.MANAGER_TYPE_ELEVATOR, SkillAccelerate);
+        messenger.Subscribe<float>("msg.manager.discount" + ManagerModel.MANAGER_TYPE_ELEVATOR, SkillDiscount);
         InitMineAndCoin();
         InitElevatorView();
     }
@@ -187,7 +187,7 @@ public class ElevatorViewModel : MonoBehaviour
     private void MoveDown() {
         // timeScale applies the accelerate skill; 2 halves the 3 s per-corridor travel. It is read
         // when the tween starts, so a change lands on the next leg.
-        elevator.transform.DOLocalMoveY(end, 3f).OnComplete(sendCorridorMsg).timeScale = accelerate;
+        elevator.transform.DOLocalMoveY(end, ElevatorModel.MOVE_ONE_FLOOR_TIME).OnComplete(sendCorridorMsg).timeScale = accelerate;
         moveCount++;
     }
 
@@ -212,7 +212,7 @@ public class ElevatorViewModel : MonoBehaviour
 
     private void MoveUp() {
         // The trip up takes 3 s per corridor visited, e.g. 3 corridors give 9 s at normal speed.
-        elevator.transform.DOLocalMoveY(1, 3 * moveCount).OnComplete(sendGroundMsg).timeScale = accelerate;
+        elevator.transform.DOLocalMoveY(1, ElevatorModel.MOVE_ONE_FLOOR_TIME * moveCount).OnComplete(sendGroundMsg).timeScale = accelerate;
     }
 
     private void sendGroundMsg() {

@@ -55,7 +55,7 @@ public class ElevatorViewModels : MonoBehaviour
     private void RequestUpgrade()
     {
         // -1 marks an elevator upgrade request, and -2 marks a cart request.
-        messenger.Post<int>("msg.request.upgrade", -1);
+        messenger.Post<int>("msg.request.upgrade", GameModel.TYPE_ELEVATOR);
     }
 
     private void Move(ElevatorLocationAndTime elevatorLocationAndTime)

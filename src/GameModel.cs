@@ -224,12 +224,12 @@ public class GameModel
         if (moveCount == 0)
             end = -1.95f;
         else
-            end -= 2.6f;
+            end -= moveDistance;
         elevatorState = false;
         isElevatorComplete = false;
         moveCount++;
-        elevatorGameModel.UpdateMoveView(end, 3 / accelerate);
-        await UniTask.Delay(TimeSpan.FromSeconds(3 / accelerate));
+        elevatorGameModel.UpdateMoveView(end, ElevatorModel.MOVE_ONE_FLOOR_TIME / accelerate);
+        await UniTask.Delay(TimeSpan.FromSeconds(ElevatorModel.MOVE_ONE_FLOOR_TIME / accelerate));
         showProgress(corridorGameModel.Inquire(moveCount, elevatorGameModel.ElevatorRemainingSpace()), accelerate);
     }
 
@@ -251,8 +251,8 @@ public class GameModel
     /// </summary>
     async UniTask MoveUp(float accelerate)
     {
-        elevatorGameModel.UpdateMoveView(end, 3 * moveCount / elevatorAccelerate);
-        await UniTask.Delay(TimeSpan.FromSeconds(3 * moveCount / elevatorAccelerate));
+        elevatorGameModel.UpdateMoveView(end, ElevatorModel.MOVE_ONE_FLOOR_TIME * moveCount / elevatorAccelerate);
+        await UniTask.Delay(TimeSpan.FromSeconds(ElevatorModel.MOVE_ONE_FLOOR_TIME * moveCount / elevatorAccelerate));
         showProgress(elevatorGameModel.NeedUninstallElevatorCoins(), accelerate);
     }
 
@@ -355,7 +355,7 @@ public class GameModel
 
     async UniTask MoveSecond()
     {
-        await UniTask.Delay(TimeSpan.FromSeconds(moveDistance / carAccelerate));
+        await UniTask.Delay(TimeSpan.FromSeconds(CAR_MOVE_SECOND_TIME / carAccelerate));
         BigDecimal loadCoins = carGameModel.UninstallCoins();
         isCarLoading = false;
         topTitileGameModel.AddSumCoins(loadCoins);

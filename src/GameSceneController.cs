@@ -57,7 +57,7 @@ public class GameSceneController : MonoBehaviour
         BFFLog.Debug("GameSceneController Start Completed");
         //程序启动开启保存数据线程
 
-        ThreadSaveData.loop(save, 5000);
+        ThreadSaveData.loop(save, ThreadSaveData.DURATION_FIVE);
         StartCoroutine(StartExitTimeSaving());
         game = new GameModel(context.Get<Messenger>());
         // The novice guide is added until its completion flag is set.
@@ -239,7 +239,7 @@ public class GameSceneController : MonoBehaviour
         // The exit-time saver starts two seconds after Start and then writes every 1000 ms.
         yield return new WaitForSeconds(2);
 
-        ThreadSaveData.loop(saveExitTime, 1000);
+        ThreadSaveData.loop(saveExitTime, ThreadSaveData.DURATION_ONE);
 
     }
     private void saveExitTime(object sender, System.Timers.ElapsedEventArgs e)

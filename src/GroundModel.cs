@@ -16,7 +16,7 @@ public class GroundModel{
             groundData = new GroundData();
         }
         // Save runs every 5000 ms on Unity's main thread, paced by a timer.
-        ThreadSaveData.loop(Save, 5000);
+        ThreadSaveData.loop(Save, ThreadSaveData.DURATION_FIVE);
     }
 
     public void addCoin(BigDecimal coins) {

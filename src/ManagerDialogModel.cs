@@ -20,12 +20,12 @@ public class ManagerDialogModel : MonoBehaviour
         set
         {
             dialogType = value;
-            if (dialogType == -1)
+            if (dialogType == DialogFactory.DIALOG_TYPE_ELEVATOR)
             {
                 pool = ElevatorManagerPool.getInstance();
                 dialogTitle = "升降梯主管";
             }
-            else if (dialogType == -2)
+            else if (dialogType == DialogFactory.DIALOG_TYPE_CAR)
             {
                 pool = CarManagerPool.getInstance();
                 dialogTitle = "仓库主管";

@@ -79,11 +79,11 @@ public class ManagerListView : ClassicSRIA<ManagerViewHolder>
 
         // A type of -1 means the lift, -2 the warehouse, and any other value is a mine floor
         // number.
-        if (dialogType == -1)
+        if (dialogType == DialogFactory.DIALOG_TYPE_ELEVATOR)
         {
             pool = ElevatorManagerPool.getInstance();
         }
-        else if (dialogType == -2)
+        else if (dialogType == DialogFactory.DIALOG_TYPE_CAR)
         {
             pool = CarManagerPool.getInstance();
         }

@@ -37,8 +37,8 @@ public class MinerGameModel
 			int id = 0;
 			// One miner per 5 grades, counting grade 0, capped at 5; for example grade 12 gives 3
 			// miners.
-			while (grade >= 0 && id < 5) {
-				grade -= 5;
+			while (grade >= 0 && id < MinerModel.MINER_MAX_NUMBER) {
+				grade -= MinerModel.ADD_MINER_GRADE;
 				id += 1;
 				minerModel.AddMiner (floor, id);
 				messenger.Post("msg.corridors.add.miner", new IntAndInt(floor,id));
@@ -51,7 +51,7 @@ public class MinerGameModel
 		int grade = corridorModel.Alldatas () [floor - 1].Grade;
 		// A miner is added at every fifth grade below 25 and then takes the speed of miner 1 if
 		// the floor has a manager.
-		if (grade % 5 == 0 && grade < 25) {
+		if (grade % MinerModel.ADD_MINER_GRADE == 0 && grade < 25) {
 			int id = minerModel.MaxId (grade);
 			AddMiner (floor, id);
 			if (corridorModel.HaveManager (floor)) {

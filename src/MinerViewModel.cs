@@ -75,7 +75,7 @@ public class MinerViewModel : AbstractViewModel
             tweenDig.timeScale = timeScale;
         if (tweenCohesion != null)
             tweenCohesion.timeScale = timeScale;
-        animator.speed = velocity*1.5f;
+        animator.speed = velocity*ANIMATOR_DEFAULT_SPEED;
     }
 
     private void OnMinerClick()

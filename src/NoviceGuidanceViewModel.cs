@@ -402,12 +402,12 @@ public class NoviceGuidanceViewModel : MonoBehaviour
         // ignored.
         switch (managerType)
         {
-            case -2:
+            case ManagerModel.MANAGER_TYPE_CAR:
             {
                 AddCarManager();
                 break;
             }
-            case -1:
+            case ManagerModel.MANAGER_TYPE_ELEVATOR:
             {
                 AddElevatorManager();
                 break;
@@ -505,13 +505,13 @@ public class NoviceGuidanceViewModel : MonoBehaviour
     {
         switch (dialogType)
         {
-            case -2:
+            case DialogFactory.DIALOG_TYPE_CAR:
             {
                 Destroy(CarManagerGuideTo);
                 passCount++;
                 break;
             }
-            case -1:
+            case DialogFactory.DIALOG_TYPE_ELEVATOR:
             {
                 Destroy(ElevatorManagerGuideTo);
                 passCount++;
@@ -534,7 +534,7 @@ public class NoviceGuidanceViewModel : MonoBehaviour
         {
             switch (dialogType)
             { 
-                case -2:
+                case DialogFactory.DIALOG_TYPE_CAR:
                 {
                     if (CarManagerGuideTo != null)
                     {
@@ -546,7 +546,7 @@ public class NoviceGuidanceViewModel : MonoBehaviour
 
                     break;
                 }
-                case -1:
+                case DialogFactory.DIALOG_TYPE_ELEVATOR:
                 {
                     if (ElevatorManagerGuideTo != null)
                     {

@@ -14,7 +14,7 @@ public class TopTitleModel
             data = new TopTitleData();
         }
         // Save runs every 5 s on the main thread, between the setters' changes.
-        ThreadSaveData.loop(save, 5000);
+        ThreadSaveData.loop(save, ThreadSaveData.DURATION_FIVE);
     }
     public BigDecimal IdleCoins {
         get { return data.IdleCoins; }
