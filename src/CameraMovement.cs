@@ -83,7 +83,7 @@ internal class CameraMovement : MonoBehaviour
             _mouseLifted = false;
             //computed delta 
             worldDelta = GetWorldPoint(Input.mousePosition) - lastMouseWorldPosition;
-            if (worldDelta != Vector3.zero && _cameraWasMoved == false)
+            if (worldDelta != Vector3.zero && !_cameraWasMoved)
             {
                 _cameraWasMoved = true;
             }

@@ -62,8 +62,7 @@ public class CarManagerViewModel : BaseManagerViewModel
             curOriginalStand = (int)MangerSkillState.FIXED;
             return;
         }
-        int resId = model.CurManager.imageId;
-        getManagerStatus(resId);
+        getManagerStatus(model.CurManager.imageId);
     }
 
     /// <summary>

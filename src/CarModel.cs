@@ -134,8 +134,7 @@ public class CarModel
     public BigDecimal GetUpgradeCost(int grade)
     {
         // The cost is 425·e^(0.18·grade). Example: grade 2 gives about 611.
-        BigDecimal needCoin = (BigDecimal)(System.Math.Pow(System.Math.Pow(System.Math.E, 0.18), (double)grade) * 425d);
-        return needCoin;
+        return (BigDecimal)(System.Math.Pow(System.Math.Pow(System.Math.E, 0.18), (double)grade) * 425d);
     }
 
     public void Save(object sender, ElapsedEventArgs e)

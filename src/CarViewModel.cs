@@ -149,7 +149,7 @@ public class CarViewModel : MonoBehaviour
         {
             RequestObtainCoins();
         }
-        if (isHaveManager == false)
+        if (!isHaveManager)
         {
             messenger.Post("msg.coincenter.accept.car.idleincome", (BigDecimal)0);
         }
@@ -321,8 +321,7 @@ public class CarViewModel : MonoBehaviour
             Vector2 localPosition = carView.coin.transform.localPosition;
             localPosition.y = 2.159f;
             carView.coin.transform.localPosition = localPosition;
-            var a = 1f;
-            carView.coin.transform.DOLocalMoveY(a, 0.5f).OnComplete(DropCoin);
+            carView.coin.transform.DOLocalMoveY(1f, 0.5f).OnComplete(DropCoin);
         }
     }
 

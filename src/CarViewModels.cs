@@ -134,7 +134,7 @@ public class CarViewModels : MonoBehaviour
         carView.coin.SetActive(true);
         DropCoin();
         // loadTime is the load time in seconds. With accelerate at 2, a 3 s load fills in 1.5 s.
-        var progress = DOTweenModuleUI.DOFillAmount(carView.progress, 1, loadTime);
+        var progress = carView.progress.DOFillAmount(1, loadTime);
         progress.OnComplete(ResetFillAmount);
         progress.timeScale = accelerate;
     }

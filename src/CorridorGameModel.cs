@@ -10,7 +10,7 @@ public class CorridorGameModel:ICorridorGameModel
 	private ManagerModel managerModel;
 	private MinerGameModel minerGameModel;
 	private CorridorBottomModel corridorBottomModel;
-	private CorridorGameModel.AddCash addCash;
+	private AddCash addCash;
 	/// <summary>
 	/// The constructor only subscribes; InitCorridor must run before any click arrives, because the
 	/// handlers use the models created there.
@@ -140,8 +140,7 @@ public class CorridorGameModel:ICorridorGameModel
 		messenger.Post ("msg.corridors.init.view", corridorModel.Alldatas ());
 		minerGameModel = new MinerGameModel (messenger, corridorModel);
 		minerGameModel.SetCallback (AddCoins);
-		LongAndBigDecimal msg = new LongAndBigDecimal (corridorBottomModel.CostCash, corridorBottomModel.CostCoin);
-		messenger.Post ("msg.corridors.bottom.ui", msg);
+		messenger.Post ("msg.corridors.bottom.ui", new LongAndBigDecimal (corridorBottomModel.CostCash, corridorBottomModel.CostCoin));
 		InitManagerData ();
 		return corridorModel.Alldatas ().Count;
 	}
@@ -161,8 +160,7 @@ public class CorridorGameModel:ICorridorGameModel
 		CorridorData data = corridorModel.AddCorridor ();
 		corridorBottomModel.UpgradeData ();
 		messenger.Post ("msg.corridors.add.corridor", data);
-		LongAndBigDecimal msg = new LongAndBigDecimal (corridorBottomModel.CostCash, corridorBottomModel.CostCoin);
-		messenger.Post ("msg.corridors.bottom.ui", msg);
+		messenger.Post ("msg.corridors.bottom.ui", new LongAndBigDecimal (corridorBottomModel.CostCash, corridorBottomModel.CostCoin));
 		// Each new floor starts with one miner, id 1.
 		minerGameModel.AddMiner (data.Floor, 1);
 		ChangeManager (corridorModel.CorridorCount);
@@ -212,10 +210,10 @@ public class CorridorGameModel:ICorridorGameModel
 	{
 		BigDecimal count;
 		if (capacity >= corridorModel.CoinsCount (floor)) {
-			count = new BigDecimal (corridorModel.CoinsCount (floor));
+			count = corridorModel.CoinsCount (floor);
 
 		} else {
-			count = new BigDecimal (capacity);
+			count = capacity;
 		}
 
 		return count;

@@ -210,45 +210,45 @@ public class CorridorModel
     private int UpdateSpeedCash(bool isUpgrade, int floor)
     {
         int cash = 0;
-        int grade = datas[(floor - 1)].Grade;
+        int grade = datas[floor - 1].Grade;
 
         if (grade <= MINE_TIME)
         {
-            datas[(floor - 1)].AddCashNumber = 2;
+            datas[floor - 1].AddCashNumber = 2;
             cash = getNeedAddCash(isUpgrade, floor, 4, 0, MINE_TIME);
             
         }
         else if (grade <= 40)
         {
-            datas[(floor - 1)].AddCashNumber = 4;
+            datas[floor - 1].AddCashNumber = 4;
             cash = getNeedAddCash(isUpgrade, floor, 4, MINE_TIME, 40);
         }
         else if (grade <= 80)
         {
-            datas[(floor - 1)].AddCashNumber = 4;
+            datas[floor - 1].AddCashNumber = 4;
             cash = getNeedAddCash(isUpgrade, floor, MINE_TIME, 40, 80);
         }
         else if (grade <= 150)
         {
-            datas[(floor - 1)].AddCashNumber = MINE_TIME;
+            datas[floor - 1].AddCashNumber = MINE_TIME;
             cash = getNeedAddCash(isUpgrade, floor, MINE_TIME, 80, 150);
         
         }
         else if (grade <= 300)
         {
-            datas[(floor - 1)].AddCashNumber = MINE_TIME;
+            datas[floor - 1].AddCashNumber = MINE_TIME;
             cash = getNeedAddCash(isUpgrade, floor, MINE_TIME, 150, 300);
 
         }
         else if (grade <= 500)
         {
-            datas[(floor - 1)].AddCashNumber = MINE_TIME;
+            datas[floor - 1].AddCashNumber = MINE_TIME;
             cash = getNeedAddCash(isUpgrade, floor, 20, 300, 500);
 
         }
         else if (grade <= 800)
         {
-            datas[(floor - 1)].AddCashNumber = 20;
+            datas[floor - 1].AddCashNumber = 20;
             cash = getNeedAddCash(isUpgrade, floor, 20, 500, 800);
         }
 
@@ -257,20 +257,20 @@ public class CorridorModel
 
     private int getNeedAddCash(bool isUpgrade, int floor, int nextCash, int start, int end)
     {
-        int grade = datas[(floor - 1)].Grade;
-        int addCash = datas[(floor - 1)].AddCashNumber;
+        int grade = datas[floor - 1].Grade;
+        int addCash = datas[floor - 1].AddCashNumber;
         // On reaching the tier's end grade, the old reward is paid only when this is a real
         // upgrade, the next reward is stored, and progress is set to 1.
         if (grade == end)
         {
-            datas[(floor - 1)].AddCashNumber = nextCash;
-            datas[(floor - 1)].CashPercent = 0;
+            datas[floor - 1].AddCashNumber = nextCash;
+            datas[floor - 1].CashPercent = 0;
             if (isUpgrade) {
                 return addCash;
             }        
         } 
         // Progress within the tier; for example grade 25 in 10–40 gives 0.5.
-        datas[(floor - 1)].CashPercent = ((grade - start)*1.0f) / (end - start);
+        datas[floor - 1].CashPercent = ((grade - start)*1.0f) / (end - start);
         return 0;
     }
 

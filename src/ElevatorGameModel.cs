@@ -106,7 +106,7 @@ public class ElevatorGameModel
         collectCoins = coins;
         // Load time is 2 seconds for a full load, scaled by the share of capacity and divided by
         // the speed. Example: 50 coins into capacity 100 at speed 2 gives 0.5 seconds.
-        float time = (float)(float)((coins / elevatorModel.ElevatorData.ElevatorCapacity) * (BigDecimal)ElevatorModel.LOAD_TOTAL_TIME / (BigDecimal)elevatorAccelerate);
+        float time = (float)((coins / elevatorModel.ElevatorData.ElevatorCapacity) * (BigDecimal)ElevatorModel.LOAD_TOTAL_TIME / (BigDecimal)elevatorAccelerate);
         messenger.Post("msg.elevator.progress.load.time", time);
         return time;
     }
@@ -249,7 +249,7 @@ public class ElevatorGameModel
     void Discount(float reduceCostPercent)
     {
         // A skill passes a reduce fraction; 0 restores full price.
-        this.discount = (1 - reduceCostPercent);
+        this.discount = 1 - reduceCostPercent;
         messenger.Post("msg.elevator.upgradle.need.coins", elevatorModel.ElevatorData.UpGradeNeedCoins * (BigDecimal)discount);
     }
     void ChangeHaveManager(bool haveManager)

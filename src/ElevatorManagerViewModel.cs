@@ -57,9 +57,7 @@ public class ElevatorManagerViewModel : BaseManagerViewModel {
             curOriginalStand = STATUS_EMPLY;
             return;
         }
-        int imageId = model.CurManager.imageId;
-        
-        getManagerStatus(imageId);
+        getManagerStatus(model.CurManager.imageId);
     }
 
     /// <summary>

@@ -100,7 +100,7 @@ public class ElevatorViewModel : MonoBehaviour
             InitMoveDown();
         }
         // Idle income only accrues while a manager runs the elevator, so losing one posts zero.
-        if(isHaveManager == false) {
+        if(!isHaveManager) {
             messenger.Post<BigDecimal>("msg.coincenter.accept.elevator.idleincome", 0);
         } else {
             messenger.Post<BigDecimal>("msg.coincenter.accept.elevator.idleincome", elevatorModel.ElevatorData.YieldSpeed);

@@ -334,8 +334,7 @@ public class GameModel
     {
         if (isCarLoading)
             return;
-        BigDecimal loadCoins = 0;
-        loadCoins = RequestCoinsCollectGround(carGameModel.GetCarCapacity());
+        BigDecimal loadCoins = RequestCoinsCollectGround(carGameModel.GetCarCapacity());
         if (loadCoins != 0)
         {
             isCarLoading = true;

@@ -111,11 +111,7 @@ public class GameSceneController : MonoBehaviour
 
     void CreateElevatorFactory(Context context)
     {
-        GameObject go = null;
-        if (go == null)
-        {
-            go = new GameObject("ElevatorFactory");
-        }
+        GameObject go = new GameObject("ElevatorFactory");
         go.SetContext(context);
         if (go.GetComponent<ElevatorFactory>() == null)
         {
@@ -125,11 +121,7 @@ public class GameSceneController : MonoBehaviour
 
     void CreateGroundFactory(Context context)
     {
-        GameObject go = null;
-        if (go == null)
-        {
-            go = new GameObject("GroundFactory");
-        }
+        GameObject go = new GameObject("GroundFactory");
         go.SetContext(context);
         if (go.GetComponent<GroundFactory>() == null)
         {
@@ -139,11 +131,7 @@ public class GameSceneController : MonoBehaviour
 
     void CreateCarFactory(Context context)
     {
-        GameObject go = null;
-        if (go == null)
-        {
-            go = new GameObject("CarFactory");
-        }
+        GameObject go = new GameObject("CarFactory");
         go.SetContext(context);
         if (go.GetComponent<CarFactory>() == null)
         {
@@ -172,8 +160,7 @@ public class GameSceneController : MonoBehaviour
     void InitManagerPool()
     {
 
-        ManagerPersistence managerP = null;
-        managerP = XmlOperationUtil.GetInstance().LoadXML(typeof(ManagerPersistence)) as ManagerPersistence;
+        ManagerPersistence managerP = XmlOperationUtil.GetInstance().LoadXML(typeof(ManagerPersistence)) as ManagerPersistence;
         if (managerP == null)
         {
             managerP = new ManagerPersistence();
@@ -202,7 +189,7 @@ public class GameSceneController : MonoBehaviour
     private void OnDestroy()
     {
         // Exit time is stored as an int, truncating the converted timestamp.
-        PlayerPrefsUtil.SetInt("msg.game.exit.time", (int)TimeUtils.ConvertDataTimeToLong((System.DateTime.Now)));
+        PlayerPrefsUtil.SetInt("msg.game.exit.time", (int)TimeUtils.ConvertDataTimeToLong(System.DateTime.Now));
         // Manager and game data are written at exit only after the novice guide is complete.
         if (PlayerPrefsUtil.GetBool("msg.game.novice.complete"))
         {
@@ -244,7 +231,7 @@ public class GameSceneController : MonoBehaviour
     }
     private void saveExitTime(object sender, System.Timers.ElapsedEventArgs e)
     {
-        PlayerPrefsUtil.SetInt("msg.game.exit.time", (int)TimeUtils.ConvertDataTimeToLong((System.DateTime.Now)));
+        PlayerPrefsUtil.SetInt("msg.game.exit.time", (int)TimeUtils.ConvertDataTimeToLong(System.DateTime.Now));
 
     }
 }

@@ -68,7 +68,6 @@ public class LoadingSceneView : MonoBehaviour
     #region 预加载
     private void OnGetPreloadedSize(object size)
     {
-        _preloadSize = 0;
         // If the size is not parseable, preloading stops and the game scene is never loaded.
         if (!long.TryParse(size.ToString(), out _preloadSize))
         {

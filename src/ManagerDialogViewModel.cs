@@ -78,7 +78,7 @@ public class ManagerDialogViewModel : AbstractViewModel
 
         IDisposable disposable = messenger.Subscribe<int>("msg.game.employ.manager",  ( type) =>
         {
-            EmployManager((int)type);
+            EmployManager(type);
         });
 
         subscribeLists.Add(disposable);

@@ -120,8 +120,7 @@ public class ManagerViewModel : BaseManagerViewModel
             curOriginalStand = (int)MangerSkillState.FIXED;
             return;
         }
-        int resId = data.imageId;
-        getManagerStatus(resId);
+        getManagerStatus(data.imageId);
     }
 
     void SetStatus(int status)

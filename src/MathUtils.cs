@@ -12,7 +12,7 @@ public class MathUtils{
     public static bool IsValidFloat(float f,bool debug = false)
     {
         if (float.IsInfinity(f) || float.IsNaN(f)){
-            if (debug == true){
+            if (debug){
                 BFFLog.Warn("invalid float value");
             }
             return false;

@@ -62,7 +62,6 @@ public class MinerViewModel : AbstractViewModel
         // Stored so tweens created later start at the same time scale.
         velocity = msg.Data2;
         SetAnimatorSpeed(msg.Data2);
-        animator.speed = msg.Data2 * ANIMATOR_DEFAULT_SPEED;
     }
 
     private void SetAnimatorSpeed(float timeScale)

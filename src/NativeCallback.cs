@@ -28,8 +28,7 @@ public class NativeCallback : MonoBehaviour
 
     public void NativeLoadingRealDismiss(string msg)
     {
-        string eventId = "EVENT_KAIPING_OVER_INFO";
-        EventDispatcher.GlobalDispatcher().DispatchEvent(new EventDispatch.Event(eventId, null));
+        EventDispatcher.GlobalDispatcher().DispatchEvent(new EventDispatch.Event(EventKeys.EVENT_KAIPING_OVER_INFO, null));
     }
 
     //激励视频播放成功
@@ -38,8 +37,7 @@ public class NativeCallback : MonoBehaviour
         // Two channels are notified: the scene messenger carries the event id, and the global
         // dispatcher gets a payload-free event; listeners on either path rely on it.
         messenger.Post<string>("msg.ad.success", eventId); //发布全局广告成功事件
-        string custom_event_ID = "EVENT_REWARD_VIDEO_SUCCESS";
-        EventDispatcher.GlobalDispatcher().DispatchEvent(new EventDispatch.Event(custom_event_ID, null));
+        EventDispatcher.GlobalDispatcher().DispatchEvent(new EventDispatch.Event(EventKeys.EVENT_REWARD_VIDEO_SUCCESS, null));
         // AdManager is told last, after both listeners have seen the success.
         AdManager.GetInstance().OnRewardShowOk();
     }
@@ -48,8 +46,7 @@ public class NativeCallback : MonoBehaviour
     public void RewardVideoFailure(string eventId)
     {
         messenger.Post<string>("msg.ad.failure", eventId); //发布全局广告失败事件
-        string custom_event_ID = "EVENT_REWARD_VIDEO_FAILED";
-        EventDispatcher.GlobalDispatcher().DispatchEvent(new EventDispatch.Event(custom_event_ID, null));
+        EventDispatcher.GlobalDispatcher().DispatchEvent(new EventDispatch.Event(EventKeys.EVENT_REWARD_VIDEO_FAILED, null));
     }
 
     public void CalendarPermissionCB(string data)

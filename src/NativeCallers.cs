@@ -39,10 +39,9 @@ public class NativeCallers : Singleton<NativeCallers>
     /* 获取设备刘海区域信息 */
     public JObject GetSafeAreaInfo()
     {
-        string str = null;
         // Returns null when the native side gives an empty or null string; callers must handle
         // that.
-        str = GetNativeAPI().CallStatic<string>("getSafeAreaInsets");
+        string str = GetNativeAPI().CallStatic<string>("getSafeAreaInsets");
 
         if (!string.IsNullOrEmpty(str))
         {

@@ -22,7 +22,6 @@ public class ResolutionAdapter : MonoBehaviour
             nativeHeight = Screen.safeArea.height;
         }
         Debug.LogFormat("screenHeight:{0},width={1},actual height={2}, safeArea height={3},safe width={4}", Screen.height, Screen.width, nativeHeight,Screen.safeArea.height,Screen.safeArea.width);
-        float width = this.DesignOrthographicsSize * nativeHeight / this.DesignHeight / Screen.width * this.DesignWidth;
-        Camera.main.orthographicSize = width;
+        Camera.main.orthographicSize = this.DesignOrthographicsSize * nativeHeight / this.DesignHeight / Screen.width * this.DesignWidth;
     }
 }

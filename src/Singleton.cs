@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -10,19 +9,19 @@ public class Singleton<T> where T : new()
     protected static readonly object syslock = new object();
     public static T GetInstance()
     {
-        if (Singleton<T>._instance == null)
+        if (_instance == null)
         {
             lock (syslock)
             {
                 // Checked again inside the lock because another thread may have created the
                 // instance while this one waited.
-                if (Singleton<T>._instance == null)
+                if (_instance == null)
                 {
-                    Singleton<T>._instance = Activator.CreateInstance<T>();
+                    _instance = new T();
                 }
             }
         }
-        return Singleton<T>._instance;
+        return _instance;
     }
-    private static T _instance = default(T);
+    private static T _instance;
 }

@@ -21,25 +21,22 @@ public class TimeUtils
         timeTemp = time % HOUR;
         int min = timeTemp / MINUTE;
 
-        timeTemp = time % MINUTE;
-        int second = timeTemp;
+        int second = time % MINUTE;
 
         if (hour != 0)
         {
-            str += (hour + "小时");
+            str += hour + "小时";
         }
 
         if (min != 0)
         {
-            str += (min + "分");
+            str += min + "分";
         } else if ((hour != 0) && (min == 0))
         {
-            str += ("0分");
+            str += "0分";
         }
         
-        {
-            str += (second + "秒");
-        }
+        str += second + "秒";
     
         return str;
     }

@@ -59,8 +59,8 @@ public class TopTileViewModel : AbstractViewModel
     {
         // Idle income is the minimum of the three stage rates, so the slowest of cart, elevator
         // and corridors limits it; each rate starts at 0 until its message arrives.
-        BigDecimal minIncome = ((carIndleIncome < elevatorIndleIncome) ? carIndleIncome : elevatorIndleIncome);
-        minIncome = ((minIncome < corridorIndleIncome) ? minIncome : corridorIndleIncome);
+        BigDecimal minIncome = carIndleIncome < elevatorIndleIncome ? carIndleIncome : elevatorIndleIncome;
+        minIncome = minIncome < corridorIndleIncome ? minIncome : corridorIndleIncome;
         // The minimum is divided by 10 before display; for example stage rates 50, 30 and 80 give
         // 30 / 10 = 3 per second.
         model.IdleCoins = minIncome / 10;

@@ -28,7 +28,6 @@ public class TopTitileGameModel
         _instance = this;
         this.messenger = messenger;
         model = new TopTitleModel();
-        IntAndBool intAndBool = new IntAndBool();
         UpdateSumCoins();
         UpdateCash();
         UpdateIdleIncome();
@@ -62,7 +61,7 @@ public class TopTitileGameModel
     {
         BigDecimal minIncome = carIndleIncome < elevatorIndleIncome ? carIndleIncome : elevatorIndleIncome;
         minIncome = minIncome < corridorIndleIncome ? minIncome : corridorIndleIncome;
-        model.IdleCoins = (minIncome / (BigDecimal)10);
+        model.IdleCoins = minIncome / 10;
         UpdateIdleIncome();
     }
 
