@@ -1,5 +1,5 @@
-// The jobs of issue 3 as a new player meets them in the host's scenes (one test each, J1-J9), then
-// the rules of the core loop they rest on, through the game's own models.
+// The core loop as a new player meets it in the host's scenes, one test a job, then
+// the rules it rests on, through the game's own models.
 using System.Collections.Generic;
 using System.Diagnostics;
 using BFF;
@@ -43,7 +43,7 @@ public class CoreLoopTests
     static void NoException(GameRun run) => Assert.DoesNotContain("Exception", run.Log);
 
     [Fact]
-    public void J1_Start_ServicesLogAndTheLoadingSceneGetsItsController()
+    public void Start_ServicesLogAndTheLoadingSceneGetsItsController()
     {
         using var run = new GameRun();
         run.Until(() => run.Find("SceneController") != null && run.Log.Contains("[BFF] LoadingScene"));
@@ -55,7 +55,7 @@ public class CoreLoopTests
     }
 
     [Fact]
-    public void J2_Privacy_FirstLaunchOnly_PolicyAndTermsOpenTheWebView_AgreeGoesOn_ExitQuits()
+    public void Privacy_FirstLaunchOnly_PolicyAndTermsOpenTheWebView_AgreeGoesOn_ExitQuits()
     {
         string dir;
         using (var run = new GameRun())
@@ -87,7 +87,7 @@ public class CoreLoopTests
     }
 
     [Fact]
-    public void J3_Preload_ShowsTheSizeAndProgressOfTheMustFiles_ThenGameSceneHalfASecondLater()
+    public void Preload_ShowsTheSizeAndProgressOfTheMustFiles_ThenGameSceneHalfASecondLater()
     {
         var dir = Directory.CreateTempSubdirectory("game").FullName;
         Directory.CreateDirectory(Path.Combine(dir, "content/must/sub"));
@@ -114,7 +114,7 @@ public class CoreLoopTests
     }
 
     [Fact]
-    public void J4_GameScene_NewGameHasTenCoinsAndTheGuide_ASaveIsBuiltBack()
+    public void GameScene_NewGameHasTenCoinsAndTheGuide_ASaveIsBuiltBack()
     {
         using (var run = GameRun.InGame())
         {
@@ -141,7 +141,7 @@ public class CoreLoopTests
     }
 
     [Fact]
-    public void J5_BuyCorridor_WithCoinsAndWithCash_NotEnoughShowsAToast()
+    public void BuyCorridor_WithCoinsAndWithCash_NotEnoughShowsAToast()
     {
         var dir = Saved(() => Save(new TopTitleData { Coins = 1010, SuperCash = 10 }));
         using var run = GameRun.InGame(dir, GameRun.GuideDone);
@@ -163,7 +163,7 @@ public class CoreLoopTests
     }
 
     [Fact]
-    public void J6_Miner_AClickedMinerBringsItsLoadToTheFloorOnce()
+    public void Miner_AClickedMinerBringsItsLoadToTheFloorOnce()
     {
         var dir = Saved(() => Corridors(1));
         using var run = GameRun.InGame(dir, GameRun.GuideDone);
@@ -181,7 +181,7 @@ public class CoreLoopTests
     }
 
     [Fact]
-    public void J7_Elevator_ATapBringsTheFloorsCoinsUpToTheGround()
+    public void Elevator_ATapBringsTheFloorsCoinsUpToTheGround()
     {
         var dir = Saved(() =>
         {
@@ -206,7 +206,7 @@ public class CoreLoopTests
     }
 
     [Fact]
-    public void J8_Car_ATapTakesTheGroundCoinsToTheTopBar()
+    public void Car_ATapTakesTheGroundCoinsToTheTopBar()
     {
         var dir = Saved(() => Save(new GroundData { GroundWarehourse = 100 }));
         using var run = GameRun.InGame(dir, GameRun.GuideDone);
@@ -222,7 +222,7 @@ public class CoreLoopTests
     }
 
     [Fact]
-    public void J9_Upgrades_ChangeLevelCostAndSpeed_AndEveryFifthCorridorLevelAddsAMiner()
+    public void Upgrades_ChangeLevelCostAndSpeed_AndEveryFifthCorridorLevelAddsAMiner()
     {
         var dir = Saved(() => { Corridors(9); Save(new TopTitleData { Coins = 100000 }); });
         using var run = GameRun.InGame(dir, GameRun.GuideDone);

@@ -1,4 +1,4 @@
-// Idle income (J12) and the promote double-income countdown (J13), played through the host's scenes.
+// Idle income and the promote double-income countdown, played through the host's scenes.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -25,7 +25,7 @@ public class IncomeTests
     static void AwayFor(int seconds) => PlayerPrefs.SetInt("msg.game.exit.time", Now - seconds);
 
     [Fact]
-    public void J12_IdleIncome_ShowsTimeAwayAndCoins_CloseCreditsThem_AdDoublesThem()
+    public void IdleIncome_ShowsTimeAwayAndCoins_CloseCreditsThem_AdDoublesThem()
     {
         string dir;
         double rate;
@@ -80,7 +80,7 @@ public class IncomeTests
     }
 
     [Fact]
-    public void J13_Promote_AdStartsCountdown_DoublesDeliveries_OffAfterThirdAd_GoesOnAfterRestart()
+    public void Promote_AdStartsCountdown_DoublesDeliveries_OffAfterThirdAd_GoesOnAfterRestart()
     {
         string dir;
         float saved;

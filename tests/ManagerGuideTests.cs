@@ -1,4 +1,4 @@
-// Managers (J10), skills (J11), settings (J14), toasts (J15) and the novice guide (J16) as a new
+// Managers, skills, settings, toasts and the novice guide as a new
 // player meets them in the host's scenes, then the manager pool and skill state rules they rest on.
 using System;
 using System.Collections.Generic;
@@ -30,7 +30,7 @@ public class ManagerGuideTests
 
 
     [Fact]
-    public void J10_SlotOpensItsPoolsDialog_HireSwapDismiss_AndHiredSlotsRunByThemselves()
+    public void SlotOpensItsPoolsDialog_HireSwapDismiss_AndHiredSlotsRunByThemselves()
     {
         using var run = GameRun.InGame(prefs: GameRun.GuideDone);
         Assert.True(run.Click("CorridorBottom/UseCoinBtn"));
@@ -83,7 +83,7 @@ public class ManagerGuideTests
     }
 
     [Fact]
-    public void J11_SkillGoesActiveCoolingReady_CountsDown_AndSpeedAndCostFollow()
+    public void SkillGoesActiveCoolingReady_CountsDown_AndSpeedAndCostFollow()
     {
         using var run = GameRun.InGame(prefs: GameRun.GuideDone);
         Assert.True(run.Click("CorridorBottom/UseCoinBtn"));
@@ -118,7 +118,7 @@ public class ManagerGuideTests
     }
 
     [Fact]
-    public void J14_SettingsSwitchMusicAndClickSound_TextsMatch_PrivacyOpens_AndChoicesAreKept()
+    public void SettingsSwitchMusicAndClickSound_TextsMatch_PrivacyOpens_AndChoicesAreKept()
     {
         const string S = "UICanvas/SettingDialog(Clone)";
         string Seen(GameRun r) => string.Join("|", r.Show("BGM").Trim(), r.Text(S + "/BgmBtn/Text"), r.Text(S + "/SoundBtn/Text"));
@@ -154,7 +154,7 @@ public class ManagerGuideTests
     }
 
     [Fact]
-    public void J15_OneToastAtATime_DestroyedAfterItsTime_ThenTheNextShows()
+    public void OneToastAtATime_DestroyedAfterItsTime_ThenTheNextShows()
     {
         const string Toast = "UICanvas/Toast(Clone)";
         using var run = GameRun.InGame(prefs: GameRun.GuideDone);
@@ -172,7 +172,7 @@ public class ManagerGuideTests
     }
 
     [Fact]
-    public void J16_FirstRunGuideWalksEveryStepWithTheRealObjects_Pays1000_AndIsGoneNextLaunch()
+    public void FirstRunGuideWalksEveryStepWithTheRealObjects_Pays1000_AndIsGoneNextLaunch()
     {
         const string G = "UICanvas/NoviceGuidance", Next = G + "/ClickBtn(Clone)", Upgrade = Floor1 + "/CorridorsContent(Clone)/MineUpgradeBtn";
         string dir;

@@ -3,7 +3,7 @@ using EventDispatch;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Saving, the camera, quitting, the native bridge, the event dispatcher and the 002 scene.</summary>
+/// <summary>Saving, the camera, quitting, the native bridge, the event dispatcher and the asset manager test scene.</summary>
 [Collection("Game")]
 public class SystemTests
 {
