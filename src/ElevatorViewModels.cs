@@ -71,7 +71,7 @@ public class ElevatorViewModels : MonoBehaviour
     {
         // No timeScale is set here, so the cart's acceleration rate has no effect on the elevator
         // bar.
-        DOTweenModuleUI.DOFillAmount(elevatorView.progress, 1, loadTime)
+        elevatorView.progress.DOFillAmount(1, loadTime)
             .OnComplete(ResetFillAmount);
     }
 
